@@ -105,7 +105,7 @@ public partial class Main : MonoBehaviour {
             
             // Trees and mountains are never overwritten; count grows only when an empty tile (id
             // 0) is taken.
-            if ((x>-1)&(x<bosiz)&(y>-1)&(y<bosiz)&(gid(x,y)!=1)&(gid(x,y)!=2))
+            if ((x>-1)&&(x<bosiz)&&(y>-1)&&(y<bosiz)&&(gid(x,y)!=1)&&(gid(x,y)!=2))
              {if (gid(x,y)==0) {count++;}
               pid(x,y,i);
              }
@@ -320,7 +320,7 @@ public partial class Main : MonoBehaviour {
              { pbuild(x,y,6);    
                // Names are taken from past the player slots, and help keeps every name unique;
                // this loops forever once all such names have been used.
-               do {tnr=UnityEngine.Random.Range(player0+noplayers,Names.names.Length);}   
+               do {tnr=UnityEngine.Random.Range(player0+noplayers+1,Names.names.Length);}   
                while (help[tnr]);
                help[tnr]=true;
                pnoord(x,y,tnr);

@@ -322,13 +322,13 @@ public partial class Main : MonoBehaviour
 	void loadgold(string ol)
 	{
 
-		this.gold = new int[this.bosiz * this.bosiz];
+		this.gold = new int[bosiz * bosiz];
 		if (PlayerPrefs.HasKey(ol + "gold2"))
 		{
 			// The saved string must hold at least bosiz*bosiz*2 bytes. A save written under a
 			// smaller bosiz makes this loop read past the end and throw.
 			byte[] a = Convert.FromBase64String(PlayerPrefs.GetString(ol + "gold2"));
-			for (int i = 0; i < this.bosiz * this.bosiz; i++)
+			for (int i = 0; i < bosiz * bosiz; i++)
 			{
 				// Each cell is stored as two bytes, low byte first, so a value of 300 is read back
 				// from 0x2C and 0x01 as (1 << 8) + 44. This round-trip keeps only the low 16 bits,
@@ -339,7 +339,7 @@ public partial class Main : MonoBehaviour
 		}
 		else
 		{
-			for (int j = 0; j < this.bosiz * this.bosiz; j++)
+			for (int j = 0; j < bosiz * bosiz; j++)
 			{
 				this.gold[j] = this.goldstart;
 			}

@@ -435,6 +435,7 @@ public partial class Main : MonoBehaviour
 				// Pressing more than one tile away from the selection clears it. Presses in the
 				// bottom GUI strip, with a menu open or with a dragon selected keep it.
 				if (!dragonselected && !showmenu && beginscrolly < Screen.height - guih / 3 && Mathf.Abs(selx - lastx) + Mathf.Abs(sely - lasty) > 1) selx = -1;
+				beginhold();
 			}
 			if (Input.GetMouseButtonUp(0))
 			{

@@ -34,7 +34,6 @@ public partial class Main : MonoBehaviour
     private int noplayers=15;
     private int player0=3;
     private GUIContent maxsolcontent = new GUIContent("123(12)");
-    private ShowViewRect showviewrect;
     private string myrank = "";
     private Rect camrect = new Rect(0f, 0f, 1f, 1f);
     private int goldstart = 1100;
@@ -332,7 +331,7 @@ public partial class Main : MonoBehaviour
       }
     }
 
-    bool userdidbuy()
+    static bool userdidbuy()
     {
         // Purchase check: the stored value for product slot 5 must equal myid modulo that
         // product's buy code, so a stored value copied from another id does not match.

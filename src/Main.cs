@@ -9,7 +9,35 @@ public partial class Main : MonoBehaviour {
 	public Texture2D goldcoin;
 	
 	public static string playername = "";
-	Texture2D myclansign;
+	public static int bosiz = 18;
+	public static int cred;
+	public static int umode;
+	public static int selx = -1;
+	public static int sely;
+	public static int menumode;
+	public static bool showmenu = true;
+	public static string mapname = "";
+	public static int myid;
+	public static bool zoomedin;
+	public static bool didscroll;
+	public static bool mouseisdown;
+	public static int levelfrommenu;
+	public static int myclanid;
+	public static string myclanname = "";
+	public static int myclanwins;
+	public static byte[] myclancols;
+	public static int[] totnosols;
+	public static int[] didbuy = { -1, -1, -1, -1, -1, -1, -1 };
+	public static string[] olbasenames = {"Ashford Keep","Greyhollow","Girardmont","Rosewall Hold","Matildon Castle","Redmere Fort","Camberly Hall","Hugolin Tower","Alsbury Keep","Emonshire","Sarrow Motte","Androuvale","Valiant's Rest","Humbleton","Brutecliff","Ironmere","Hawksnest","Honesty Ford","Kindlewood","Madcap Hold","Warrior's Gate","Bearden Keep","Harbingham","Boldstone","Conquest Hill","Usher Castle","Gabel Fort","Thomsbury","Reginald's Crown","Rowanwood","Odibrand Hall","Hamelin Keep","Drustholm","Gilebert Tower","Watling Motte","Adelard Castle","Isembridge","Ingelford","Frankenmoor","Maxim's Bastion","Fangrock","Dreamer's Hollow","Tyrant's Spire","Uglybrook","Trustmoor","Foulkstead","Fearless Ford","Lionheart Keep","Selfridge Hold","Hersent Hall","Jackal's Den","Darkmere","Toughwick","Stareye Deep","Greyfeet Hold","Nightfist Fort","Redchew Camp","Flatgaze Barrow","Cragblood Pit","Grumblemine","Rumblebrow Hall","Kragbrace Gate","Stoutstride Keep","Mudblood Bog","Mukmail Forge","Skullfall Crag","Rockhead Rise","Steelcrush Hold","Netherbreath Vault","Clumsy Bridge","Beastwood","Anilla's Bower","Royce Citadel"};
+	public static string[] pricestring = { "", "", "", "", "", "" };
+	public static string prevwin = "";
+	public static string prevwin2 = "";
+	public static string prevwin3 = "";
+	string genmsg = "";
+	bool genmsgbacktomenu;
+	int msgto;
+	string instr = "";
+	static Texture2D myclansign;
 	public GameObject RandU;
 	public GameObject RandD;
 	public GameObject RandL;
@@ -98,9 +126,9 @@ public partial class Main : MonoBehaviour {
 	
 	public PhotonView PHOT;
 	
-	public static int nocells;
-	public static int xnocells = 0;
-	public static int xnocells2 = 0;
+	public int nocells;
+	public int xnocells = 0;
+	public int xnocells2 = 0;
 	
 	int maxfontsiz;
 	
@@ -1049,6 +1077,7 @@ public partial class Main : MonoBehaviour {
 				setfowmap();
 				redrawmap(0);
 				Invoke("updatecred", 5f);
+				Invoke("DoAI", 4f);
 				sendattackmsg(landsel);
 			}
 			if (PhotonNetwork.offlineMode) {
@@ -1069,6 +1098,7 @@ public partial class Main : MonoBehaviour {
 			redrawmap(0);
 			resumemovement();
 			Invoke("updatecred", 16f);
+			Invoke("DoAI", 4f);
 		}
 		
 		instantzoomout();
@@ -1107,6 +1137,7 @@ public partial class Main : MonoBehaviour {
 		
 		menumode = 0;
 		showmenu = false;
+		levelfrommenu = 1;
 		
 		#endregion
 	}
