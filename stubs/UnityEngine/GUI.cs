@@ -150,7 +150,9 @@ namespace UnityEngine
         static readonly Dictionary<object, int> depths = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
         static MonoBehaviour current;       // behaviour whose OnGUI runs
         static bool clickPending;
-        static Vector2 clickPoint;
+        static Vector2 clickPoint, pressPoint;
+        static bool pressPending;
+        static Rect hot = new Rect(-1, -1, 0, 0);  // the control that took the press (Unity's hot control): only it takes the click
         static MonoBehaviour focusOwner;    // focused text field: its behaviour and rect
         static Rect focusRect;
         static string typed = "";
@@ -167,6 +169,8 @@ namespace UnityEngine
             LastScreen = new List<GUIItem>();
             clickPending = Input.GetMouseButtonUp(0);
             if (clickPending) clickPoint = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            pressPending = Input.GetMouseButtonDown(0);
+            if (pressPending) { pressPoint = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); hot = new Rect(-1, -1, 0, 0); }
             var order = new List<MonoBehaviour>(behaviours);
             var old = new Dictionary<object, int>(depths, ReferenceEqualityComparer.Instance);
             depths.Clear();
@@ -186,7 +190,7 @@ namespace UnityEngine
             finally
             {
                 if (clickPending) focusOwner = null;  // a click on no text field drops the focus
-                clickPending = false; typed = ""; current = null; depth = 0;
+                clickPending = false; pressPending = false; typed = ""; current = null; depth = 0;
             }
         }
 
@@ -212,7 +216,11 @@ namespace UnityEngine
             return t.Length == 0 ? c.image.name : t + " [" + c.image.name + "]";
         }
 
-        static bool Hit(Rect r) => clickPending && r.Contains(clickPoint);
+        static bool Hit(Rect r)
+        {
+            if (pressPending && r.Contains(pressPoint)) { pressPending = false; hot = r; }
+            return clickPending && r.Contains(clickPoint) && r == hot;
+        }
 
         // A clickable control: true when it takes this pass's click.
         internal static bool Click(Rect r, string text)

@@ -79,6 +79,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public int playCount { get; private set; }
-        public void Play() { isPlaying = true; playCount++; }
+        public void Play() { isPlaying = true; playCount++; Engine.Output("Play: " + name); }
     }
 }
