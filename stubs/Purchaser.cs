@@ -1,5 +1,5 @@
 // Stand-in for the in-app store (Unity IAP billing): not rebuilt. The store never initialises here, so every purchase
-// answers "not available" and buys nothing; only a test's own call of TestPurchaseSucceeds makes one succeed.
+// answers "not available" and buys nothing.
 using UnityEngine;
 
 public class Purchaser : MonoBehaviour
@@ -10,13 +10,5 @@ public class Purchaser : MonoBehaviour
     public void BuyNonConsumable(int product)
     {
         Debug.Log("BuyProductID FAIL. Not initialized: the store is not available, product " + product + " was not bought.");
-    }
-
-    /// <summary>Tests only (nothing in the game or host calls it): what the store's success callback does.</summary>
-    public static void TestPurchaseSucceeds(int product)
-    {
-        Main.didbuy[product] = Main.myid % buycodes[product];
-        GameObject.Find("Scripts").GetComponent<Main>().savebuy();
-        Debug.Log("Purchase succeeded: product " + product);
     }
 }

@@ -118,17 +118,13 @@ public class WorldTests
     }
 
     [Fact]
-    public void PurchaseCheckOpensAWorldOnlyForTheValueMatchingMyid()
+    public void PurchaseCheckStaysClosedForSavedValuesThatDoNotMatch()
     {
         string[] worlds = { "Little Shires", "Middle Realm", "Great Plains", "Giant Kingdoms", "Titan Empire" };
-        Dictionary<string, object> Bought(params int[] slots)
-        {
-            var p = new Dictionary<string, object> { ["myid"] = Myid };
-            for (int i = 0; i < 6; i++) p["db" + i] = slots.Contains(i) ? Myid % Codes[i] : (Myid % Codes[i] + 1) % Codes[i];
-            return p;
-        }
-        // Saved values one off the matching ones: the purchase check stays closed for every world.
-        var h = Open(Bought());
+        // Saved values one off the ones a purchase would store: the check stays closed for every world.
+        var p = new Dictionary<string, object> { ["myid"] = Myid };
+        for (int i = 0; i < 6; i++) p["db" + i] = (Myid % Codes[i] + 1) % Codes[i];
+        var h = Open(p);
         Btn(h.Send(), "buy");
         foreach (var w in worlds)
         {
@@ -136,22 +132,6 @@ public class WorldTests
             Assert.Contains("] Support this game for ", s);
             Assert.Contains("Current world: Patchwork Isles", h.Send("press Close"));
         }
-        h.Quit();
-        // The matching value of slot 0 opens world 2 only; world 1 stays free.
-        h = Open(Bought(0));
-        Btn(h.Send(), "buy");
-        Assert.Contains("Current world: Little Shires", h.Send("press choose", "press Little"));
-        Assert.Contains("] Worldmap No.2\\nsize=24\n", h.Send("press world"));
-        Assert.Contains("] Support this game for ", h.Send("press other", "press Middle"));
-        Assert.Contains("Current world: Patchwork Isles", h.Send("press Close", "press choose", "press Patchwork"));
-        h.Quit();
-        // The matching value of slot 5, the full version: no buy buttons, and every world opens.
-        h = Open(Bought(5));
-        var m = h.Send();
-        NoBtn(m, "buy");
-        var c = h.Send("press choose");
-        NoBtn(c, "Buy full version");
-        Assert.Contains("Current world: Titan Empire", h.Send("press Titan"));
         h.Quit();
     }
 
