@@ -156,7 +156,6 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.now;
         public static float deltaTime { get; internal set; }
-        public static int frameCount => Engine.frame;
     }
 
     public static class Screen
@@ -184,7 +183,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }

@@ -328,11 +328,6 @@ namespace UnityEngine
         }
 
         public static void FlexibleSpace() { }
-        public static void Space(float pixels)
-        {
-            Group g = Top;
-            if (g.row) g.cx += pixels; else g.cy += pixels;
-        }
 
         // The next slot of the current group for this content.
         static Rect Slot(GUIContent c, GUIStyle s, GUILayoutOption[] options)

@@ -60,7 +60,6 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public Texture mainTexture { get; set; }
         public void SetTextureScale(string name, Vector2 scale) => scales[name] = scale;
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var s) ? s : Vector2.one;
     }
 
     public class Renderer : Component
