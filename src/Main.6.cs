@@ -209,7 +209,7 @@ public partial class Main : MonoBehaviour {
 
 
 	void sendattackmsg(int i) {
-		if (i > -1) setmsg(24, "Attack on " + WorldMap.names[i] + "!", 0, -1, 0);
+		if (i > -1 && WorldMap.metanr != -1) setmsg(24, "Attack on " + WorldMap.names[i] + "!", 0, -1, 0);
 	}
 
 	/// <summary>

@@ -197,7 +197,9 @@ public class WorldTests
         s = h.Send("press <color=red>play", "wait 1");
         Assert.Contains("] Total players online: 1\n", s);
         Btn(s, "playbuttex"); Btn(s, "clan"); NoBtn(s, "world\\nmap");
-        s = h.Send("press playbut", "wait 3", "press easy", "wait 1", "press exit");
+        s = h.Send("press playbut", "wait 3");
+        Assert.DoesNotContain("Attack on", s);
+        s = h.Send("press easy", "wait 1", "press exit");
         var online = Regex.Match(s, @"resume\\n(map\d+)\n").Groups[1].Value;
         Assert.NotEqual("", online);
         s = h.Send("press <color=green>play", "wait 1");
