@@ -130,7 +130,7 @@ void Drag(List<Vector3> pts, int first)
     Frames(first);
     foreach (var p in pts.Skip(1)) { Input.SetMouse(p, true); Frames(1); }
     Input.SetMouse(pts[pts.Count - 1], false);
-    Frames(2); // the release, and a frame that shows what the click did
+    Frames(3); // the release (the GUI pass, then Update), and a frame that shows what it did
 }
 
 // A minimal PNG (RGB, 8 bits, rows top first) of the texture.

@@ -197,7 +197,7 @@ public partial class Main : MonoBehaviour
                 xx = UnityEngine.Random.Range(0, bosiz);
                 yy = UnityEngine.Random.Range(0, bosiz);
 
-                if (gid(xx, yy) > 1 && allids[gid(xx, yy)] == -1) { 
+                if (gid(xx, yy) > 2 && allids[gid(xx, yy)] == -1) { 
                     found = true;
 
                     if (checkforothercastles(xx, yy, gid(xx, yy)) && gbuild(xx, yy) == 0) {
@@ -218,7 +218,7 @@ public partial class Main : MonoBehaviour
                     xx = UnityEngine.Random.Range(0, bosiz);
                     yy = UnityEngine.Random.Range(0, bosiz);
 
-                    if (gid(xx, yy) > 1 && allids[gid(xx, yy)] == -1 && gbuild(xx, yy) == 1) {
+                    if (gid(xx, yy) > 2 && allids[gid(xx, yy)] == -1 && gbuild(xx, yy) == 1) {
                         found = true;
                         if (gnosols(xx, yy) < 20) {
                             pnoord(xx, yy, 1);
@@ -237,7 +237,7 @@ public partial class Main : MonoBehaviour
                     xx = UnityEngine.Random.Range(0, bosiz);
                     yy = UnityEngine.Random.Range(0, bosiz);
 
-                    if (gid(xx, yy) > 1 && gbuild(xx, yy) != 5 && allids[gid(xx, yy)] == -1) {
+                    if (gid(xx, yy) > 2 && gbuild(xx, yy) != 5 && allids[gid(xx, yy)] == -1) {
                         found = true;
                         if (UnityEngine.Random.Range(0, 2) == 0) {
                             dx = 0;
@@ -254,7 +254,7 @@ public partial class Main : MonoBehaviour
                                 dx = 1;
                             }
                         }
-                        if (xx + dx > -1 && xx + dx < bosiz && yy + dy > -1 && yy + dy < bosiz && gid(xx + dx, yy + dy) > 1 && gbuild(xx + dx, yy + dy) != 5) {
+                        if (xx + dx > -1 && xx + dx < bosiz && yy + dy > -1 && yy + dy < bosiz && gid(xx + dx, yy + dy) > 2 && gbuild(xx + dx, yy + dy) != 5) {
                             noinc = UnityEngine.Random.Range(0, gnosols(xx, yy)); 
                             if (noinc > 0) {
                                 startmove(xx + dx, yy + dy, xx, yy, gid(xx, yy), noinc); 

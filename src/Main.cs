@@ -648,10 +648,10 @@ public partial class Main : MonoBehaviour {
 		for (int i = 0; i < msols.Count; i++) {
 			msols[i].movestep();
 			// Each arrival is resolved on exactly one client: the mover's own client, the master
-			// client for bots, or any client for id -100. Every client still removes the group
-			// locally.
+			// client for bots and free colours (-1), or any client for id -100. Every client still
+			// removes the group locally.
 			if (Time.time - msols[i].t > msols[i].traveltime) {
-				if (umode == msols[i].u || ((PhotonNetwork.isMasterClient && isbot(msols[i].u)) || allids[msols[i].u] == -100)) {
+				if (umode == msols[i].u || ((PhotonNetwork.isMasterClient && (isbot(msols[i].u) || allids[msols[i].u] == -1)) || allids[msols[i].u] == -100)) {
 					arrivesols(msols[i]);
 				}
 				msols[i].delsols();

@@ -12,7 +12,7 @@ public class BoardTests
 
     static int[] C(int x, int y, int id, int s = 0, int b = 0, int d = 0, int o = 0, int g = 0) => new[] { x, y, id, s, b, d, o, g };
 
-    // Writes the save, presses "resume Testland" and gives the tap after that click for the game to swallow.
+    // Writes the save and presses "resume Testland".
     void Go(int cred, int[][] cells, int movesiz = 2)
     {
         var p = new Dictionary<string, object> { ["wasoffline"] = 1, ["gameswon3"] = 1, ["olmapname"] = "Testland", ["olbosiz"] = N, ["olumode"] = 3,
@@ -29,7 +29,7 @@ public class BoardTests
         p["olgold2"] = Convert.ToBase64String(gold);
         h.WritePrefs(p);
         h.Start();
-        Assert.Contains("Gold: " + cred + " prod: 4", S("press resume", "wait 1", "tapcell 6 6"));
+        Assert.Contains("Gold: " + cred + " prod: 4", S("press resume", "wait 1"));
     }
 
     // The last screen after the commands.
@@ -64,7 +64,7 @@ public class BoardTests
     [Fact]
     public void TroopsMarchReinforceAndFollowADraggedPathOfArrows()
     {
-        Go(750, new[] { C(6, 6, 3, 40), C(5, 6, 3, 5), C(4, 6, 3) });
+        Go(750, new[] { C(6, 6, 3, 40, 1), C(5, 6, 3, 5), C(4, 6, 3) });  // a castle keeps its arrow when selected
         var s = S(T(6, 6), T(5, 6));
         Assert.Contains(L(6, 6, 30), s);
         Assert.Contains(L(5, 6, 5), s);
@@ -79,6 +79,11 @@ public class BoardTests
         s = S("wait 11");
         Assert.Contains(L(4, 6, 45), s);
         Assert.Contains(L(5, 6, 0), s);
+        Assert.Contains("] move 20\n", S(T(6, 6), "press move 10"));
+        s = S("press del arrow");
+        Assert.DoesNotContain("texture [960,270 270x270] pijl4\n", s);
+        Assert.Contains("texture [640,270 270x270] pijl4\n", s);
+        Assert.DoesNotContain("pijl", S("press del -->"));
     }
 
     [Fact]
@@ -117,9 +122,9 @@ public class BoardTests
         Go(750, new[] { C(6, 6, 3, 10), C(5, 6, 3), C(6, 5, 3), C(4, 6, 3) });
         var s = S(T(5, 6), T(5, 6), "press wall");
         Assert.Contains("Gold: 650", s);
-        Assert.Contains("Gold: 390", S("tapcell 6 6", T(6, 5), T(6, 5), "press shipyard"));
-        Assert.Contains("Gold: 210", S("tapcell 6 6", T(4, 6), T(4, 6), "press dragon den"));
-        s = S("tapcell 6 6", T(6, 6), T(6, 6));
+        Assert.Contains("Gold: 390", S(T(6, 5), T(6, 5), "press shipyard"));
+        Assert.Contains("Gold: 210", S(T(4, 6), T(4, 6), "press dragon den"));
+        s = S(T(6, 6), T(6, 6));
         Assert.Contains("] Sell soldiers +$20\n", s);
         Assert.Contains("A castle trains soldiers", S(Help(s, 0)));
         Assert.Contains("2 gold/soldier", S(Help(s, 4)));
@@ -136,17 +141,17 @@ public class BoardTests
         S(T(6, 6), T(6, 6));
         Assert.Contains("Land must be empty.(Move your soldiers)", S("press shipyard"));
         Assert.Contains("Land must be empty(move soldiers)", S("press dragon den"));
-        S("press Close", "tapcell 6 6", T(4, 5), T(4, 5));
+        S("press Close", T(4, 5), T(4, 5));
         Assert.Contains("Must be next to water.", S("press shipyard"));
         Assert.Contains("Gold: 110", S("press castle"));
-        S("tapcell 6 6", T(7, 6), T(7, 6));
+        S(T(7, 6), T(7, 6));
         Assert.Contains("Cost: 260", S("press shipyard"));
         Assert.Contains("cost 180", S("press dragon den"));
         Assert.Contains("Gold: 10", S("press wall"));
-        S("tapcell 6 6", T(5, 6), T(5, 6));
+        S(T(5, 6), T(5, 6));
         Assert.Contains("Not enough gold: a castle costs 150.", S("press castle"));
         Assert.Contains("Not enough gold: a wall costs 100.", S("press wall"));
-        S("press Close", "tapcell 6 6");
+        S("press Close");
         var at = Saved();
         Assert.Equal(new[] { 0, 10, 1, 3, 0, 10 }, new[] { at("build", 6, 6), at("nosols", 6, 6), at("build", 4, 5), at("build", 7, 6), at("build", 5, 6), at("cred", 0, 0) });
     }
@@ -170,8 +175,9 @@ public class BoardTests
         Assert.Contains("Goldmine empty!", s);
         Assert.Contains("Gold: 698 prod: 4", s);
         Assert.DoesNotContain("goldminetexture", s);
+        Assert.Contains(L(5, 6, "5(10)"), S(T(5, 6), "press train 5", T(5, 6)));
         var at = Saved();
-        Assert.Equal(new[] { 0, 0, 0, 5, 0 }, new[] { at("build", 7, 6), at("noord", 7, 6), at("gold2", 7, 6), at("nosols", 5, 6), at("noord", 5, 6) });
+        Assert.Equal(new[] { 0, 0, 0, 5, 10 }, new[] { at("build", 7, 6), at("noord", 7, 6), at("gold2", 7, 6), at("nosols", 5, 6), at("noord", 5, 6) });
     }
 
     [Fact]
@@ -196,7 +202,7 @@ public class BoardTests
         Assert.Contains("Select, then drag to move ships.", S(T(6, 5)));
         Assert.Contains("] sea mine $130\n", S(T(6, 5)));
         Assert.Contains("Gold: 620", S("press sea mine"));
-        Assert.Contains("Tree\\n(click to cut down)", S("tapcell 6 6", T(5, 6)));
+        Assert.Contains("Tree\\n(click to cut down)", S(T(5, 6)));
         Assert.Contains("Tree build menu\\nGold: 620", S(T(5, 6)));
         Assert.Contains("Gold: 540", S("press cut tree"));
         Assert.Contains("Mountain build menu\\nGold: 540", S(T(7, 6), T(7, 6)));
@@ -212,11 +218,11 @@ public class BoardTests
         Go(100, new[] { C(6, 6, 3, 10), C(6, 5, 0, 4, 3), C(7, 5, 0, 0, 3), C(4, 5, 1), C(5, 6, 2) });
         S(T(4, 5), T(4, 5));
         Assert.Contains("Must be next to your land or next to your ships.", S("press cut tree"));
-        S("press Close", "tapcell 6 6", T(5, 6), T(5, 6));
+        S("press Close", T(5, 6), T(5, 6));
         Assert.Contains("Cost: 250 gold.", S("press Destroy mountain"));
-        S("press Close", "tapcell 6 6", T(6, 5), T(6, 5));
+        S("press Close", T(6, 5), T(6, 5));
         Assert.Contains("Cost: 130", S("press sea mine"));
-        Assert.Contains("Select a sea where you have nonmoving ships.", S("tapcell 6 6", T(7, 5), T(7, 5), "press sea mine"));
+        Assert.Contains("Select a sea where you have nonmoving ships.", S(T(7, 5), T(7, 5), "press sea mine"));
         var at = Saved();
         Assert.Equal(new[] { 1, 2, 0, 0, 100 }, new[] { at("id", 4, 5), at("id", 5, 6), at("def", 6, 5), at("def", 7, 5), at("cred", 0, 0) });
     }

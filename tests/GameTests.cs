@@ -54,7 +54,7 @@ public class GameTests
 
     // Player on columns 0..8 (1 soldier a cell, 40 on 8,10 in view), free colour 5 with one cell at 11,10.
     static readonly Func<int, int, int> Land = At((x, y) => x < 9 ? 3 : 0, 11, 10, 5), Sols = At((x, y) => x < 9 ? 1 : 0, 8, 10, 40, 11, 10, 1);
-    static readonly string[] MoveTen = { "press resume", "wait 2", "tapcell 8 10", "tapcell 8 10", "tapcell 8 9" };
+    static readonly string[] MoveTen = { "press resume", "wait 2", "tapcell 8 10", "tapcell 8 9" };
 
     [Fact]
     public void GameStepPaysIncomeProducesAdvancesClockAndLiftsFogNearTheEnd()
@@ -80,10 +80,11 @@ public class GameTests
     [Fact]
     public void BotsGiveUpGetProvokedMoveTheirCampAndBuildAndFreeColoursBuildCastles()
     {
-        // Player columns 0..5, bot 17 columns 6..8 (saved: 400 gold, camp on 0,0 which it lost), free colour 5 on 9..11.
-        var h = Game((x, y) => x < 6 ? 3 : x < 9 ? 17 : 5, At(5, 5, 6, 40),
+        // Player columns 0..5, bot 17 columns 6..8 (saved: 400 gold, camp on 0,0 which it lost), mountains on 9,
+        // free colour 5 on 10..11.
+        var h = Game((x, y) => x < 6 ? 3 : x < 9 ? 17 : x < 10 ? 2 : 5, At((x, y) => x == 9 ? 0 : 5, 5, 6, 40),
             more: new() { ["olbot17"] = Convert.ToBase64String(new byte[] { 40, 0, 0, 0, 0, 50, 0, 0, 0, 0 }) });
-        var s = h.Send("press resume", "wait 2", "tapcell 5 6", "tapcell 5 6", "tapcell 6 6");
+        var s = h.Send("press resume", "wait 2", "tapcell 5 6", "tapcell 6 6");
         Assert.Contains("Your soldiers are on their way.", s);
         h.Send("pause");
         var bot = Convert.FromBase64String(h.Prefs()["olbot17"]);
@@ -92,11 +93,13 @@ public class GameTests
         Assert.Contains(Vun + ": I am defeated...", s); // bot 16 has no land
         Assert.Matches(Jackal + ": .*(mov|Retreat|camp|Refocus|maneuvers|retreat)", s);
         h.Send("pause");
-        int[] id = Saved(h, "olid"), b = Saved(h, "olbuild"), no = Saved(h, "olnoord"), def = Saved(h, "oldef");
+        int[] id = Saved(h, "olid"), b = Saved(h, "olbuild"), no = Saved(h, "olnoord"), def = Saved(h, "oldef"), sols = Saved(h, "olnosols");
         var all = Enumerable.Range(0, N * N);
         Assert.Contains(all, i => id[i] == 17 && b[i] == 6 && no[i] == 17); // the new camp
         Assert.Contains(all, i => id[i] == 17 && b[i] == 1 && def[i] > 0); // a bot castle
         Assert.Contains(all, i => id[i] == 5 && b[i] == 1); // DoAI: the free colour's castle
+        Assert.DoesNotContain(all, i => id[i] == 2 && (b[i] != 0 || sols[i] != 0)); // nothing on the mountains
+        Assert.True(all.Where(i => id[i] == 5).Sum(i => sols[i]) >= 24 * 5); // its marches land on its own cells
         h.Quit();
     }
 
@@ -105,7 +108,7 @@ public class GameTests
     {
         // The player's castle at 8,9 keeps the free colour from building on 9,10.
         var h = Game(At((x, y) => x < 9 ? 3 : 0, 9, 10, 5), At((x, y) => x < 9 ? 1 : 0, 8, 10, 40, 9, 10, 1), At(0, 8, 9, 1));
-        var s = h.Send("press resume", "wait 2", "tapcell 8 10", "tapcell 8 10", "tapcell 9 10", "wait 5.5");
+        var s = h.Send("press resume", "wait 2", "tapcell 8 10", "tapcell 9 10", "wait 5.5");
         var loot = Regex.Match(s, @"\] \+ (\d+)\n");
         Assert.True(loot.Success, s); // the loot pop-up with its coin
         Assert.Contains("] munt\n", s);

@@ -127,7 +127,6 @@ public class MissionTests
         Assert.Equal(new[] { 85, 48 }, new[] { f[2] - f[0], f[3] - f[1] });
         // zoomed out: size 9 about the board's centre, on the minimap of size 17
         Assert.Equal(new[] { 1454, 113, 1906, 367 }, Frame(h.Send("press zoom", "wait 2")));
-        h.Send("tap 960 1000");
         f = Frame(h.Send("tap 960 540", "wait 2"));
         Assert.Equal(new[] { 85, 48 }, new[] { f[2] - f[0], f[3] - f[1] });
         Centre(1680, 240, f);

@@ -187,10 +187,13 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // Mouse button 0 and touches as the host sets them; Down/Up come from the held state of the previous frame.
+    // Mouse button 0 and touches as the host sets them. As on a device, a press or release reaches the OnGUI
+    // pass of the frame it comes in and Update (through Input) at the next frame: the GUI takes the edge between
+    // the host's state and Input's, and Input takes the host's state at the frame's end.
     public static class Input
     {
-        static bool held, wasHeld;
+        static bool held, wasHeld, next;
+        static Vector3 nextPosition;
         static Touch[] touches = new Touch[0];
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButton(int button) => button == 0 && held;
@@ -199,8 +202,11 @@ namespace UnityEngine
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
 
-        public static void SetMouse(Vector3 screenPos, bool held) { mousePosition = screenPos; Input.held = held; }
+        public static void SetMouse(Vector3 screenPos, bool held) { nextPosition = screenPos; next = held; }
         public static void SetTouches(params Touch[] touches) => Input.touches = touches ?? new Touch[0];
-        internal static void EndFrame() => wasHeld = held;
+        internal static bool GuiDown => next && !held;
+        internal static bool GuiUp => !next && held;
+        internal static Vector2 GuiPoint => new Vector2(nextPosition.x, Screen.height - nextPosition.y);
+        internal static void EndFrame() { wasHeld = held; held = next; mousePosition = nextPosition; }
     }
 }

@@ -167,10 +167,10 @@ namespace UnityEngine
         {
             Event.current = new Event { type = EventType.Repaint };
             LastScreen = new List<GUIItem>();
-            clickPending = Input.GetMouseButtonUp(0);
-            if (clickPending) clickPoint = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            pressPending = Input.GetMouseButtonDown(0);
-            if (pressPending) { pressPoint = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); hot = new Rect(-1, -1, 0, 0); }
+            clickPending = Input.GuiUp;
+            if (clickPending) clickPoint = Input.GuiPoint;
+            pressPending = Input.GuiDown;
+            if (pressPending) { pressPoint = Input.GuiPoint; hot = new Rect(-1, -1, 0, 0); }
             var order = new List<MonoBehaviour>(behaviours);
             var old = new Dictionary<object, int>(depths, ReferenceEqualityComparer.Instance);
             depths.Clear();
