@@ -62,7 +62,8 @@ static class Scene
         var eol = Obj("EOLButton");
         Add<EOLButton>(eol);
         Add<HelpShower>(Obj("HelpShower"));
-        Add<Diamondshower>(Obj("Diamondshower")).nodiamonds = 10;
+        var shower = Add<Diamondshower>(Obj("Diamondshower"));
+        shower.nodiamonds = 10; shower.x = 9; shower.y = 9; // the cameras' start point, inside the start view
 
         // Prefabs: kept out of the scene, cloned into it by Instantiate.
         var msg = Obj("msgshower", "msg", true);

@@ -135,6 +135,7 @@ public class MissionTests
         Assert.Equal(f[1], g[1]);
         f = Frame(h.Send("pinch 960 540 600 200"));
         Assert.InRange(f[3] - f[1], 120, 254);
+        Assert.Contains("] seltex", h.Send("tap 960 540"));
         f = Frame(h.Send("pinch 960 540 200 600"));
         Assert.Equal(85, f[3] - f[1]);
         f = Frame(h.Send("tap 1680 300", "wait 2"));

@@ -189,7 +189,8 @@ namespace UnityEngine
 
     // Mouse button 0 and touches as the host sets them. As on a device, a press or release reaches the OnGUI
     // pass of the frame it comes in and Update (through Input) at the next frame: the GUI takes the edge between
-    // the host's state and Input's, and Input takes the host's state at the frame's end.
+    // the host's state and Input's, and Input takes the host's state at the frame's end. The first finger of a
+    // touch also drives mouse button 0, as the engine does by default on a device.
     public static class Input
     {
         static bool held, wasHeld, next;
@@ -203,7 +204,11 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => touches[index];
 
         public static void SetMouse(Vector3 screenPos, bool held) { nextPosition = screenPos; next = held; }
-        public static void SetTouches(params Touch[] touches) => Input.touches = touches ?? new Touch[0];
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.touches = touches ?? new Touch[0];
+            SetMouse(Input.touches.Length > 0 ? Input.touches[0].position : nextPosition, Input.touches.Length > 0);
+        }
         internal static bool GuiDown => next && !held;
         internal static bool GuiUp => !next && held;
         internal static Vector2 GuiPoint => new Vector2(nextPosition.x, Screen.height - nextPosition.y);
