@@ -47,6 +47,8 @@ public class Diamondshower : MonoBehaviour
         var ii = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
         r.x = ii.x;
         r.y = Screen.height - ii.y;
+        r2.x = r.x;
+        r2.y = r.y + r.width;
     }
 
     void OnGUI()

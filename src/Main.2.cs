@@ -371,7 +371,7 @@ public partial class Main : MonoBehaviour {
                 {for (int j=0;j<bigsquare;j++)
                   { if (UnityEngine.Random.Range(0,roughness)>0)
                      { int sx=xx+i-(bigsquare/2); int sy=yy+j-(bigsquare/2);
-                       if ((sx>0)&(sx<bosiz)&(sy>-1)&(sy<bosiz)) {pid(sx,sy,0);}
+                       if ((sx>-1)&(sx<bosiz)&(sy>-1)&(sy<bosiz)) {pid(sx,sy,0);}
                      }  
                   }
                 }    

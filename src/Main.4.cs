@@ -966,7 +966,9 @@ public partial class Main : MonoBehaviour
                     msols[i].n -= no;
                     no = 0; 
                 }
+                int groups = msols.Count;
                 removesolsprites(i, nokilled);
+                if (msols.Count < groups) i--;
             }
         }
     }
@@ -985,6 +987,7 @@ public partial class Main : MonoBehaviour
 
             // moving groups on the bombed square are hit as well
             for (int i = 0; i < msols.Count; i++) {
+                int groups = msols.Count;
                 if (msols[i].unittype < 2) {
 
                     if (msols[i].xo == x && msols[i].yo == y) {
@@ -993,6 +996,8 @@ public partial class Main : MonoBehaviour
                         msols[i].n = left;
                         removesolsprites(i, killed);
                     }
+                    // a group wiped out above is gone from the list
+                    if (msols.Count < groups) { i--; continue; }
 
                     if (msols[i].xm == x && msols[i].ym == y) {
                         int left = msols[i].n * effectiveness / 100; 
@@ -1000,6 +1005,7 @@ public partial class Main : MonoBehaviour
                         msols[i].n = left;
                         removesolsprites(i, killed);
                     }
+                    if (msols.Count < groups) i--;
                 }
             }
         }
@@ -1078,9 +1084,9 @@ public partial class Main : MonoBehaviour
         if (PhotonNetwork.isMasterClient) {
             np = newPlayer;
             PHOT.RPC("RPCReceiveMap1", newPlayer, bosiz, id, nosols, gamestep);
-            Invoke("sendbatch1", 0.2f);
-            Invoke("sendbatch2", 0.4f);
-            Invoke("sendbatch3", 0.6f);
+            sendbatch1();
+            sendbatch2();
+            sendbatch3();
         }
     }
 

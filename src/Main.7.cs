@@ -517,9 +517,8 @@ public partial class Main : MonoBehaviour
 			Main.myclanname = this.newclanname;
 			Main.myclansign = this.newclansign;
 			Main.myclanwins = 0;
-			// Arrays are reference types, so this shares the tempcolid array itself, and later
-			// drawing into tempcolid also changes myclancols.
-			Main.myclancols = this.tempcolid;
+			// A copy, so that later drawing into tempcolid leaves myclancols as the sign shows it.
+			Main.myclancols = (byte[])this.tempcolid.Clone();
 			this.leaderboard.LoadScores(100, "", 2);
 		}
 		if (GUI.Button(this.menubuttonrect, "Close", this.buttonstyle))
@@ -553,7 +552,7 @@ public partial class Main : MonoBehaviour
 		}
 		if (GUI.Button(this.zoomoutrect, "new\nclan", this.buttonstyle))
 		{
-			if (Main.cred > 500)
+			if (Main.cred >= 500)
 			{
 				Main.menumode = 19;
 				// The id is drawn from 1 to 999999999, so it is never 0, which is the value

@@ -651,11 +651,13 @@ public partial class Main : MonoBehaviour {
 			// client for bots and free colours (-1), or any client for id -100. Every client still
 			// removes the group locally.
 			if (Time.time - msols[i].t > msols[i].traveltime) {
+				sols s = msols[i];
 				if (umode == msols[i].u || ((PhotonNetwork.isMasterClient && (isbot(msols[i].u) || allids[msols[i].u] == -1)) || allids[msols[i].u] == -100)) {
 					arrivesols(msols[i]);
 				}
-				msols[i].delsols();
-				msols.Remove(msols[i]);
+				// arrivesols may remove other groups (bombs, kills), so s is no longer always at i.
+				s.delsols();
+				msols.Remove(s);
 				// Step back after Remove so the element that shifts into slot i is not skipped.
 				i--;
 			}
@@ -781,7 +783,7 @@ public partial class Main : MonoBehaviour {
 		do {
 			x = UnityEngine.Random.Range(0, bosiz);
 			y = UnityEngine.Random.Range(0, bosiz);
-		} while (gid(x, y) != 0 && !isnexttoi(x, y, 1));
+		} while (gid(x, y) != 0 || !isnexttoi(x, y, 1));
 		pid(x, y, i);
 		pgroup(x, y, nogroups);
 	}

@@ -231,17 +231,17 @@ public class BoardTests
     public void ShipsSailDragonsFlyAndMiniDragonsBombWithinRange()
     {
         Go(750, new[] { C(6, 6, 3, 10), C(6, 5, 3, 3, 5), C(7, 5, 0, 2, 3), C(7, 4, 3, 1), C(4, 6, 3, 2, 8), C(3, 6, 3, 2, 9),
-            C(5, 4, 4, 3, 3, 5), C(3, 5, 4, 0, 1, 5), C(5, 5, 4, 8, 3, 20) });
+            C(5, 4, 4, 3, 3, 5), C(3, 5, 4, 0, 1, 5), C(5, 5, 4, 8, 3, 20), C(5, 6, 3, 1), C(4, 5, 3, 1) });
         Assert.Contains("Dragon can not land there.", S(T(4, 6), T(6, 4)));
         Assert.Contains("A dragon can not land on a shipyard, dragons den or castle.", S(T(4, 6), T(3, 5)));
         S(T(4, 6), T(5, 4));
         Assert.Contains("Minidragons have range 4", S(T(3, 6), T(7, 4)));
-        S(T(3, 6), T(5, 5), T(6, 5), T(6, 4), T(7, 5), T(7, 4), "wait 6");
+        S(T(5, 6), T(5, 5), T(4, 5), T(5, 5), T(3, 6), T(5, 5), T(6, 5), T(6, 4), T(7, 5), T(7, 4), "wait 6");
         var at = Saved();
         // 2 dragons strike as 10: defence 5 then 3 soldiers; 2 remain and take the wall's cell.
         Assert.Equal(new[] { 3, 2, 0, 0 }, new[] { at("id", 5, 4), at("nosols", 5, 4), at("build", 5, 4), at("nosols", 4, 6) });
-        // The mini dragon halves the defence and the soldiers.
-        Assert.Equal(new[] { 4, 10, 4, 1 }, new[] { at("id", 5, 5), at("def", 5, 5), at("nosols", 5, 5), at("nosols", 3, 6) });
+        // The mini dragon halves the defence and the soldiers, once, and wipes out the two soldiers marching there.
+        Assert.Equal(new[] { 4, 10, 4, 1, 0, 0 }, new[] { at("id", 5, 5), at("def", 5, 5), at("nosols", 5, 5), at("nosols", 3, 6), at("nosols", 5, 6), at("nosols", 4, 5) });
         // 3 ships from the shipyard take the sea; 2 ships from own sea land as 10 soldiers.
         Assert.Equal(new[] { 0, 3, 3, 0, 11, 0 }, new[] { at("id", 6, 4), at("build", 6, 4), at("nosols", 6, 4), at("nosols", 6, 5), at("nosols", 7, 4), at("nosols", 7, 5) });
     }

@@ -50,7 +50,7 @@ public class MissionTests
         Assert.Contains("] HelpTexture\n", h.Send());
         var s = h.Send("press playbuttex");
         Assert.DoesNotContain("HelpTexture", s);
-        Assert.Contains("count=49   bosiz=12", s);
+        Assert.Contains("count=36   bosiz=12", s);
         Assert.Contains("] Attack on Coridor!\n", s);
         Assert.Contains("] You are entering Coridor\n", s);
         foreach (var d in new[] { "easy", "normal", "hard", "very hard" })
@@ -101,7 +101,7 @@ public class MissionTests
         var s = h.Send("press world", "press Quenanreach");
         Assert.Contains("] Name: Quenanreach\\nOccupant: no one\\nMap size: 32x32\n", s);
         s = h.Send("press CONQUER");
-        Assert.Contains("\nIk heb 2 zeeën getekend.\n", s);
+        Assert.Contains("\nIk heb 1 zeeën getekend.\n", s);
         Assert.Contains("] Attack on Quenanreach!\n", s);
         var png = Path.Combine(h.Dir, "board.png");
         s = h.Send("press easy", "wait 2", "press zoom", "wait 2", "map " + png);
@@ -153,7 +153,9 @@ public class MissionTests
         var s = h.Send();
         Assert.Contains("] +10\n", s);
         int y = Diamond(s);
-        Assert.InRange(y - Diamond(h.Send("wait 1")), 30, 36);
+        s = h.Send("wait 1");
+        Assert.InRange(y - Diamond(s), 30, 36);
+        Assert.Contains("label [960," + (Diamond(s) + 128) + " 128x128] +10\n", s);   // the count follows, just below
         s = h.Send("press >>");
         Assert.Contains("\nPlay: Music\n", s);
         Assert.DoesNotContain("] >>", s.Substring(s.IndexOf("--- screen ---")));

@@ -37,11 +37,12 @@ public class OnlineTests
         s = h.Send("press playbuttex", "wait 1");   // no open room: a new room of board 18
         Assert.Contains("bosiz=18", s);
         Assert.Matches(@"You are entering map\d{5}", Scr(s));
-        s = Scr(h.Send("press easy", "wait 1", "press Close", "guest Bob", "wait 1"));
+        s = Scr(h.Send("press easy", "wait 1", "press Close", "guest Ann", "guest Bob", "wait 1"));   // a frame apart: each gets its colour
         Assert.Matches(@"Bob has joined the game \[\w+\]", s);
         s = Scr(h.Send("press info", "wait 1"));
         Assert.Contains("Status: can be joined", s);
-        Assert.Matches(@"\] Bob\r?\n", s);
+        Assert.Matches(@"\] Ann\r?\n", s);
+        Assert.Single(Regex.Matches(s, @"\] Bob\r?\n"));
         s = Scr(h.Send("press Close", "guestleaves Bob", "wait 1", "press info", "wait 1"));
         Assert.DoesNotMatch(@"\] Bob\r?\n", s);
         s = Scr(h.Send("press Close", "press exit", "wait 1", "press about", "wait 1"));

@@ -189,6 +189,19 @@ public class WorldTests
     }
 
     [Fact]
+    public void ANewClanDrawnAndClosedLeavesTheClansColours()
+    {
+        var p = new Dictionary<string, object> { ["wasoffline"] = 0, ["myid"] = Myid, ["mapname"] = "m", ["umode"] = 3, ["cred"] = 1200, ["bosiz"] = 12, ["gamestep"] = 0, ["difficulty"] = 0 };
+        foreach (var k in new[] { "id", "nosols", "def", "build", "noord" }) p[k] = B64(144);
+        var h = Open(p);
+        h.Send("press clan", "press new", "press colorpicker", "tap 300 200", "tap 620 418", "press create");
+        h.Send("press new", "tap 720 418", "press Close", "press Close", "press resume", "wait 2", "press exit");
+        var cols = Convert.FromBase64String(h.Prefs()["myclancols"]);
+        Assert.Equal(new[] { 13 }, Enumerable.Range(0, 100).Where(i => cols[i] != 0));
+        h.Quit();
+    }
+
+    [Fact]
     public void OfflineAndOnlineEachKeepTheirOwnSave()
     {
         var h = Open();
