@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-// Token: 0x02000029 RID: 41
 public class BotPlayer : MonoBehaviour
 {
 	public int umode;
@@ -96,22 +95,21 @@ public class BotPlayer : MonoBehaviour
 		seahot[x * bosiz + y] = i;
 	}
 
-	// Token: 0x060000C3 RID: 195 RVA: 0x00009B3C File Offset: 0x00007D3C
 	private void findfocuspoint(bool add17)
 	{
 		// Up to 400 random tiles are tried to find one owned by this bot; failing that, the bot is
 		// treated as defeated.
 		focx = -1;
-		int num = 0;
-		while (focx == -1 && num < 400)
+		int tries = 0;
+		while (focx == -1 && tries < 400)
 		{
-			num++;
-			int num2 = UnityEngine.Random.Range(0, bosiz);
-			int num3 = UnityEngine.Random.Range(0, bosiz);
-			if ((int)m.gid(num2, num3) == umode)
+			tries++;
+			int x = UnityEngine.Random.Range(0, bosiz);
+			int y = UnityEngine.Random.Range(0, bosiz);
+			if (m.gid(x, y) == umode)
 			{
-				focx = num2;
-				focy = num3;
+				focx = x;
+				focy = y;
 			}
 		}
 		if (focx == -1)
@@ -159,7 +157,6 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000C4 RID: 196 RVA: 0x00009C87 File Offset: 0x00007E87
 	private void Start()
 	{
 		// focx may already be set by loadbot before Start; a new base is picked only if none was
@@ -175,39 +172,36 @@ public class BotPlayer : MonoBehaviour
 		maxt = 15;
 		sethotmap();
 		// The first turn is delayed 5 to 19 seconds, which spreads bots out in time.
-		base.Invoke("DoBotThings", (float)UnityEngine.Random.Range(5, 20));
+		Invoke("DoBotThings", UnityEngine.Random.Range(5, 20));
 		focsiz = bosiz / 4;
 	}
 
-	// Token: 0x060000C5 RID: 197 RVA: 0x00009CC4 File Offset: 0x00007EC4
 	private void OnDestroy()
 	{
 		savebot();
 	}
 
-	// Token: 0x060000C6 RID: 198 RVA: 0x00009CCC File Offset: 0x00007ECC
 	public void savebot()
 	{
 		// Offline games with a live base store under an "ol" prefix; loadbot reads that prefix
 		// whenever offline, so a defeated offline bot is saved under a key loadbot does not read.
-		string text = "";
+		string key = "";
 		if (PhotonNetwork.offlineMode && focx > -1)
 		{
-			text = "ol";
+			key = "ol";
 		}
-		byte[] array = new byte[10];
+		byte[] data = new byte[10];
 		// Each field must fit in a byte: cred is stored in tens, so 400 saves as 40 and loads back
 		// as 400, losing the units digit.
-		array[0] = (byte)(cred / 10);
-		array[1] = (byte)provoker;
-		array[2] = (byte)provokecount;
-		array[3] = (byte)focx;
-		array[4] = (byte)focy;
-		array[5] = (byte)namenr;
-		PlayerPrefs.SetString(text + "bot" + umode, Convert.ToBase64String(array));
+		data[0] = (byte)(cred / 10);
+		data[1] = (byte)provoker;
+		data[2] = (byte)provokecount;
+		data[3] = (byte)focx;
+		data[4] = (byte)focy;
+		data[5] = (byte)namenr;
+		PlayerPrefs.SetString(key + "bot" + umode, Convert.ToBase64String(data));
 	}
 
-	// Token: 0x060000C7 RID: 199 RVA: 0x00009D34 File Offset: 0x00007F34
 	public void loadbot()
 	{
 		string key = "";
@@ -217,13 +211,13 @@ public class BotPlayer : MonoBehaviour
 		}
 		if (PlayerPrefs.HasKey(key + "bot" + umode))
 		{
-			byte[] array = Convert.FromBase64String(PlayerPrefs.GetString(key + "bot" + umode));
-			cred = (int)array[0] * 10;
-			provoker = (int)array[1];
-			provokecount = (int)array[2];
-			focx = (int)array[3];
-			focy = (int)array[4];
-			namenr = (int)array[5];
+			byte[] data = Convert.FromBase64String(PlayerPrefs.GetString(key + "bot" + umode));
+			cred = data[0] * 10;
+			provoker = data[1];
+			provokecount = data[2];
+			focx = data[3];
+			focy = data[4];
+			namenr = data[5];
 			Names.names[umode] = Main.olbasenames[namenr];
 			return;
 		}
@@ -231,17 +225,16 @@ public class BotPlayer : MonoBehaviour
 		cred = 250;
 	}
 
-	// Token: 0x060000C8 RID: 200 RVA: 0x00009DE0 File Offset: 0x00007FE0
 	private void dosethot(int x, int y)
 	{
-		int num = (int)m.gid(x, y);
+		int id = m.gid(x, y);
 		// Only enemy land tiles get heat; ids 0 to 2 and the bot's own tiles keep 0.
-		if (num != umode && num > 2)
+		if (id != umode && id > 2)
 		{
 			int h;
 			// From difficulty 2 up, tiles of ids whose allids entry is below -1 are ignored
 			// entirely.
-			if (m.allids[num] < -1 && dif > 1)
+			if (m.allids[id] < -1 && dif > 1)
 			{
 				h = 0;
 			}
@@ -250,7 +243,7 @@ public class BotPlayer : MonoBehaviour
 				// Base heat 100, plus 100 for the provoker and 70 for any building, minus 5 per
 				// defence point; e.g. a provoker castle with defence 5 rates 100+100+70-25 = 245.
 				h = 100;
-				if (num == provoker)
+				if (id == provoker)
 				{
 					h += 100;
 				}
@@ -264,22 +257,21 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000C9 RID: 201 RVA: 0x00009E50 File Offset: 0x00008050
 	private void dosetseahot(int x, int y)
 	{
-		byte b = m.gid(x, y);
-		int num = m.gbuild(x, y);
-		int num2 = m.gnosols(x, y);
+		byte id = m.gid(x, y);
+		int build = m.gbuild(x, y);
+		int nosols = m.gnosols(x, y);
 		// Sea heat marks water whose build value is nonzero and not this bot's id: 100 plus 10 per
 		// soldier, plus 100 if it belongs to the provoker.
-		if (b == 0 && num != umode)
+		if (id == 0 && build != umode)
 		{
 			int h = 0;
-			if (num > 0)
+			if (build > 0)
 			{
 				h = 100;
-				h += num2 * 10;
-				if (num == provoker)
+				h += nosols * 10;
+				if (build == provoker)
 				{
 					h += 100;
 				}
@@ -288,7 +280,6 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000CA RID: 202 RVA: 0x00009EA0 File Offset: 0x000080A0
 	private void sethotness(int x, int y, int h)
 	{
 		// A spread value only replaces a lower one, so each pass keeps the maximum reaching a
@@ -299,7 +290,6 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000CB RID: 203 RVA: 0x00009EF1 File Offset: 0x000080F1
 	private void setseahotness(int x, int y, int h)
 	{
 		if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == 0 && ghot2(x, y) <= h)
@@ -308,93 +298,91 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000CC RID: 204 RVA: 0x00009F34 File Offset: 0x00008134
 	public void sethotmap()
 	{
 		hot = new int[bosiz * bosiz];
 		hot2 = new int[bosiz * bosiz];
 		seahot = new int[bosiz * bosiz];
-		for (int i = 0; i < bosiz; i++)
+		for (int x = 0; x < bosiz; x++)
 		{
-			for (int j = 0; j < bosiz; j++)
+			for (int y = 0; y < bosiz; y++)
 			{
-				dosethot(i, j);
+				dosethot(x, y);
 			}
 		}
 		// Each pass copies 90% of every hot tile into its four neighbours on a scratch grid, then
 		// makes the scratch the new map; heat 100 becomes 90, then 81, falling off with distance.
 		for (int k = 0; k < range; k++)
 		{
-			for (int l = 0; l < bosiz; l++)
+			for (int x = 0; x < bosiz; x++)
 			{
-				for (int m = 0; m < bosiz; m++)
+				for (int y = 0; y < bosiz; y++)
 				{
-					int num = (int)((float)ghot(l, m) * 0.9f);
-					if (num > 0)
+					int h = (int)(ghot(x, y) * 0.9f);
+					if (h > 0)
 					{
-						sethotness(l - 1, m, num);
-						sethotness(l + 1, m, num);
-						sethotness(l, m - 1, num);
-						sethotness(l, m + 1, num);
+						sethotness(x - 1, y, h);
+						sethotness(x + 1, y, h);
+						sethotness(x, y - 1, h);
+						sethotness(x, y + 1, h);
 						// The tile also keeps its own full value, so spreading never lowers the
 						// source.
-						sethotness(l, m, ghot(l, m));
+						sethotness(x, y, ghot(x, y));
 					}
 				}
 			}
-			for (int n = 0; n < bosiz; n++)
+			for (int x = 0; x < bosiz; x++)
 			{
-				for (int num2 = 0; num2 < bosiz; num2++)
+				for (int y = 0; y < bosiz; y++)
 				{
-					phot(n, num2, ghot2(n, num2));
+					phot(x, y, ghot2(x, y));
 				}
 			}
 			// The scratch grid is cleared between passes so old values do not stay in place.
 			hot2 = new int[bosiz * bosiz];
 		}
-		for (int num3 = 0; num3 < bosiz; num3++)
+		for (int x = 0; x < bosiz; x++)
 		{
-			for (int num4 = 0; num4 < bosiz; num4++)
+			for (int y = 0; y < bosiz; y++)
 			{
 				// Sea heat starts from land heat, and water targets are then written over it.
-				pseahot(num3, num4, ghot(num3, num4));
-				dosetseahot(num3, num4);
+				pseahot(x, y, ghot(x, y));
+				dosetseahot(x, y);
 			}
 		}
-		for (int num5 = 0; num5 < range; num5++)
+		for (int k = 0; k < range; k++)
 		{
-			for (int num6 = 0; num6 < bosiz; num6++)
+			for (int x = 0; x < bosiz; x++)
 			{
-				for (int num7 = 0; num7 < bosiz; num7++)
+				for (int y = 0; y < bosiz; y++)
 				{
-					int num8 = (int)((float)gseahot(num6, num7) * 0.9f);
-					if (num8 > 0)
+					int h = (int)(gseahot(x, y) * 0.9f);
+					if (h > 0)
 					{
-						setseahotness(num6 - 1, num7, num8);
-						setseahotness(num6 + 1, num7, num8);
-						setseahotness(num6, num7 - 1, num8);
-						setseahotness(num6, num7 + 1, num8);
+						setseahotness(x - 1, y, h);
+						setseahotness(x + 1, y, h);
+						setseahotness(x, y - 1, h);
+						setseahotness(x, y + 1, h);
 						// Unlike land spreading, the source value is only kept here when it is not
 						// already lower on the scratch grid.
-						if (ghot2(num6, num7) <= gseahot(num6, num7))
+						if (ghot2(x, y) <= gseahot(x, y))
 						{
-							phot2(num6, num7, gseahot(num6, num7));
+							phot2(x, y, gseahot(x, y));
 						}
 					}
 				}
 			}
-			for (int num9 = 0; num9 < bosiz; num9++)
+			for (int x = 0; x < bosiz; x++)
 			{
-				for (int num10 = 0; num10 < bosiz; num10++)
+				for (int y = 0; y < bosiz; y++)
 				{
-					pseahot(num9, num10, ghot2(num9, num10));
+					pseahot(x, y, ghot2(x, y));
 				}
 			}
 			hot2 = new int[bosiz * bosiz];
 		}
 	}
 
-	// Token: 0x060000CD RID: 205 RVA: 0x0000A1F0 File Offset: 0x000083F0
 	private void checkhot(int x, int y)
 	{
 		// Own landmine tiles are never chosen as move targets.
@@ -406,12 +394,11 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000CE RID: 206 RVA: 0x0000A254 File Offset: 0x00008454
 	private void checkhotsea(int x, int y, int idorig)
 	{
 		if (x > -1 && x < bosiz && y > -1 && y < bosiz)
 		{
-			dis = (int)m.gid(x, y);
+			dis = m.gid(x, y);
 			// A land unit, idorig 0, may look at land and water; otherwise only water is
 			// considered.
 			if ((dis > 2 && idorig == 0) || dis == 0)
@@ -426,7 +413,6 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000CF RID: 207 RVA: 0x0000A2B6 File Offset: 0x000084B6
 	private int dogetmaxwaterhotness(int x, int y)
 	{
 		if (x <= -1 || x >= bosiz || y <= -1 || y >= bosiz)
@@ -440,7 +426,6 @@ public class BotPlayer : MonoBehaviour
 		return gseahot(x, y);
 	}
 
-	// Token: 0x060000D0 RID: 208 RVA: 0x0000A2E4 File Offset: 0x000084E4
 	public int maxwaterhotness(int x, int y)
 	{
 		return Mathf.Max(new int[]
@@ -452,127 +437,121 @@ public class BotPlayer : MonoBehaviour
 		});
 	}
 
-	// Token: 0x060000D1 RID: 209 RVA: 0x0000A330 File Offset: 0x00008530
 	private bool doisnexttoplayer(int x, int y)
 	{
-		return x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) > 1 && m.allids[(int)m.gid(x, y)] > -1;
+		return x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) > 1 && m.allids[m.gid(x, y)] > -1;
 	}
 
-	// Token: 0x060000D2 RID: 210 RVA: 0x0000A378 File Offset: 0x00008578
 	public bool isnexttoplayer(int x, int y)
 	{
 		return doisnexttoplayer(x - 1, y) || doisnexttoplayer(x + 1, y) || doisnexttoplayer(x, y - 1) || doisnexttoplayer(x, y + 1);
 	}
 
-	// Token: 0x060000D3 RID: 211 RVA: 0x0000A39C File Offset: 0x0000859C
 	private void addcastle()
 	{
-		bool flag = false;
-		int num = 0;
-		while (!flag && num < 100 && cred > mincred)
+		bool done = false;
+		int tries = 0;
+		while (!done && tries < 100 && cred > mincred)
 		{
-			num++;
+			tries++;
 			// Candidate tiles lie within focsiz of the base: Random.Range with ints excludes the
 			// upper bound.
-			int num2 = focx + UnityEngine.Random.Range(-focsiz, focsiz);
-			int num3 = focy + UnityEngine.Random.Range(-focsiz, focsiz);
+			int x = focx + UnityEngine.Random.Range(-focsiz, focsiz);
+			int y = focy + UnityEngine.Random.Range(-focsiz, focsiz);
 			// Castles need an empty owned tile not next to another castle; the castle comes with
 			// 5+dif soldiers and defence 5.
-			if (num2 > -1 && num2 < bosiz && num3 > -1 && num3 < bosiz && (int)m.gid(num2, num3) == umode && m.gbuild(num2, num3) == 0 && !m.isnexttocastle(num2, num3))
+			if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == umode && m.gbuild(x, y) == 0 && !m.isnexttocastle(x, y))
 			{
 				m.PHOT.RPC("RPCsol", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)(5 + dif)
 				});
 				m.PHOT.RPC("RPCbuild", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)1
 				});
 				m.PHOT.RPC("RPCdef", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)5
 				});
-				m.pnoord(num2, num3, 5);
-				flag = true;
+				m.pnoord(x, y, 5);
+				done = true;
 				cred -= 160;
 			}
 		}
 	}
 
-	// Token: 0x060000D4 RID: 212 RVA: 0x0000A494 File Offset: 0x00008694
 	private void addshipyard()
 	{
-		bool flag = false;
-		int num = 0;
-		while (!flag && num < 200 && cred > mincred)
+		bool done = false;
+		int tries = 0;
+		while (!done && tries < 200 && cred > mincred)
 		{
-			num++;
-			int num2 = focx + UnityEngine.Random.Range(-focsiz, focsiz);
-			int num3 = focy + UnityEngine.Random.Range(-focsiz, focsiz);
-			if (num2 > -1 && num2 < bosiz && num3 > -1 && num3 < bosiz && (int)m.gid(num2, num3) == umode && m.gbuild(num2, num3) == 0 && m.isnexttoi(num2, num3, 0))
+			tries++;
+			int x = focx + UnityEngine.Random.Range(-focsiz, focsiz);
+			int y = focy + UnityEngine.Random.Range(-focsiz, focsiz);
+			if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == umode && m.gbuild(x, y) == 0 && m.isnexttoi(x, y, 0))
 			{
-				int num4 = maxwaterhotness(num2, num3);
+				int waterhot = maxwaterhotness(x, y);
 				// A shipyard is built only where nearby water is rated over four times the land
 				// tile.
-				if (ghot(num2, num3) < num4 / 4)
+				if (ghot(x, y) < waterhot / 4)
 				{
 					m.PHOT.RPC("RPCsol", PhotonTargets.All, new object[]
 					{
-						num2,
-						num3,
+						x,
+						y,
 						(byte)(2 + dif)
 					});
 					m.PHOT.RPC("RPCbuild", PhotonTargets.All, new object[]
 					{
-						num2,
-						num3,
+						x,
+						y,
 						(byte)5
 					});
-					m.pnoord(num2, num3, 5);
-					flag = true;
+					m.pnoord(x, y, 5);
+					done = true;
 					cred -= 250;
 				}
 			}
 		}
 	}
 
-	// Token: 0x060000D5 RID: 213 RVA: 0x0000A580 File Offset: 0x00008780
 	private void addwall()
 	{
-		bool flag = false;
-		int num = 0;
-		while (!flag && num < 100 && cred > mincred)
+		bool done = false;
+		int tries = 0;
+		while (!done && tries < 100 && cred > mincred)
 		{
-			num++;
-			int num2 = focx + UnityEngine.Random.Range(-focsiz, focsiz);
-			int num3 = focy + UnityEngine.Random.Range(-focsiz, focsiz);
-			if (num2 > -1 && num2 < bosiz && num3 > -1 && num3 < bosiz && (int)m.gid(num2, num3) == umode && m.gbuild(num2, num3) == 0 && isnexttoplayer(num2, num3))
+			tries++;
+			int x = focx + UnityEngine.Random.Range(-focsiz, focsiz);
+			int y = focy + UnityEngine.Random.Range(-focsiz, focsiz);
+			if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == umode && m.gbuild(x, y) == 0 && isnexttoplayer(x, y))
 			{
 				m.PHOT.RPC("RPCbuild", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)3
 				});
 				m.PHOT.RPC("RPCdef", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)20
 				});
-				flag = true;
+				done = true;
 				cred -= 100;
 			}
 		}
 	}
 
-	// Token: 0x060000D6 RID: 214 RVA: 0x0000A660 File Offset: 0x00008860
 	private void addlandmine()
 	{
 		// Landmines are only placed from difficulty 3 up.
@@ -580,92 +559,89 @@ public class BotPlayer : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
-		int num = 0;
-		while (!flag && num < 100 && cred > mincred)
+		bool done = false;
+		int tries = 0;
+		while (!done && tries < 100 && cred > mincred)
 		{
-			num++;
-			int num2 = focx + UnityEngine.Random.Range(-10, 11);
-			int num3 = focy + UnityEngine.Random.Range(-10, 11);
-			if (num2 > -1 && num2 < bosiz && num3 > -1 && num3 < bosiz && (int)m.gid(num2, num3) == umode && m.gbuild(num2, num3) == 0 && isnexttoplayer(num2, num3))
+			tries++;
+			int x = focx + UnityEngine.Random.Range(-10, 11);
+			int y = focy + UnityEngine.Random.Range(-10, 11);
+			if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == umode && m.gbuild(x, y) == 0 && isnexttoplayer(x, y))
 			{
 				m.PHOT.RPC("RPCbuild", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)4
 				});
-				flag = true;
+				done = true;
 				cred -= 30;
 			}
 		}
 	}
 
-	// Token: 0x060000D7 RID: 215 RVA: 0x0000A734 File Offset: 0x00008934
 	private void addgoldmine()
 	{
-		bool flag = false;
-		int num = 0;
-		while (!flag && num < 200 && cred > mincred)
+		bool done = false;
+		int tries = 0;
+		while (!done && tries < 200 && cred > mincred)
 		{
-			num++;
-			int num2 = focx + UnityEngine.Random.Range(-10, 11);
-			int num3 = focy + UnityEngine.Random.Range(-10, 11);
-			if (num2 > -1 && num2 < bosiz && num3 > -1 && num3 < bosiz && (int)m.gid(num2, num3) == umode && m.gbuild(num2, num3) == 0 && !m.isnexttogoldmine(num2, num3))
+			tries++;
+			int x = focx + UnityEngine.Random.Range(-10, 11);
+			int y = focy + UnityEngine.Random.Range(-10, 11);
+			if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == umode && m.gbuild(x, y) == 0 && !m.isnexttogoldmine(x, y))
 			{
 				m.PHOT.RPC("RPCbuild", PhotonTargets.All, new object[]
 				{
-					num2,
-					num3,
+					x,
+					y,
 					(byte)2
 				});
-				flag = true;
+				done = true;
 				cred -= 20;
 			}
 		}
 	}
 
-	// Token: 0x060000D8 RID: 216 RVA: 0x0000A810 File Offset: 0x00008A10
 	private void placeorders()
 	{
-		int num = 0;
-		float num2 = (float)dif;
+		int tries = 0;
+		float fdif = dif;
 		if (dif == 3)
 		{
-			num2 += 1f;
+			fdif += 1f;
 		}
 		// Training is ordered only while this bot's soldier total is below a share of the human's;
 		// difficulty 3 counts as 4, e.g. dif 2 gives 0.4+0.5 = 0.9 of the human's count.
-		float num3 = (float)Main.totnosols[Main.umode] * (0.4f + num2 * 0.25f);
-		if ((float)Main.totnosols[umode] < num3)
+		float limit = Main.totnosols[Main.umode] * (0.4f + fdif * 0.25f);
+		if (Main.totnosols[umode] < limit)
 		{
-			while (num < 50 && cred > 80)
+			while (tries < 50 && cred > 80)
 			{
-				num++;
-				int num4 = focx + UnityEngine.Random.Range(-focsiz, focsiz);
-				int num5 = focy + UnityEngine.Random.Range(-focsiz, focsiz);
-				if (num4 > -1 && num4 < bosiz && num5 > -1 && num5 < bosiz && (int)m.gid(num4, num5) == umode)
+				tries++;
+				int x = focx + UnityEngine.Random.Range(-focsiz, focsiz);
+				int y = focy + UnityEngine.Random.Range(-focsiz, focsiz);
+				if (x > -1 && x < bosiz && y > -1 && y < bosiz && m.gid(x, y) == umode)
 				{
-					int num6 = m.gbuild(num4, num5);
-					if ((num6 == 5 || num6 == 1) && m.gnoord(num4, num5) < 3)
+					int build = m.gbuild(x, y);
+					if ((build == 5 || build == 1) && m.gnoord(x, y) < 3)
 					{
 						// Orders are added in batches of 5 only where fewer than 3 are queued, at
 						// castles or shipyards; cost is five times the building's price.
-						m.pnoord(num4, num5, m.gnoord(num4, num5) + 5);
-						cred -= buildingtoprice[num6] * 5;
+						m.pnoord(x, y, m.gnoord(x, y) + 5);
+						cred -= buildingtoprice[build] * 5;
 					}
 				}
 			}
 		}
 	}
 
-	// Token: 0x060000D9 RID: 217 RVA: 0x0000A910 File Offset: 0x00008B10
 	public void movesomesols(int maxnotomove)
 	{
-		int num = 0;
+		int moved = 0;
 		for (int i = 0; i < 70; i++)
 		{
-			if (num >= maxnotomove)
+			if (moved >= maxnotomove)
 			{
 				break;
 			}
@@ -683,8 +659,8 @@ public class BotPlayer : MonoBehaviour
 			}
 			if (xo > -1 && xo < bosiz && yo > -1 && yo < bosiz)
 			{
-				int num2 = (int)m.gid(xo, yo);
-				if (num2 == umode || (num2 == 0 && m.gbuild(xo, yo) == umode))
+				int id = m.gid(xo, yo);
+				if (id == umode || (id == 0 && m.gbuild(xo, yo) == umode))
 				{
 					if (m.gnosols(xo, yo) > 0)
 					{
@@ -692,7 +668,7 @@ public class BotPlayer : MonoBehaviour
 						xm = -1;
 						// Land tiles without a shipyard move on land; shipyards and own boats use
 						// sea heat.
-						if (num2 == umode && m.gbuild(xo, yo) != 5)
+						if (id == umode && m.gbuild(xo, yo) != 5)
 						{
 							issolmove = true;
 						}
@@ -736,33 +712,33 @@ public class BotPlayer : MonoBehaviour
 							}
 							else
 							{
-								checkhotsea(xo + xdir, yo + ydir, num2);
+								checkhotsea(xo + xdir, yo + ydir, id);
 							}
 						}
 						if (xm > -1)
 						{
-							int num3 = m.gnosols(xo, yo);
+							int sols = m.gnosols(xo, yo);
 							if (m.gid(xm, ym) > 0)
 							{
 								// Against non-empty tiles only half to all of the stack is sent.
-								num3 = UnityEngine.Random.Range(num3 / 2, num3 + 1);
+								sols = UnityEngine.Random.Range(sols / 2, sols + 1);
 							}
 							// Credit for an expected win is added before the move resolves.
-							if (issolmove && (int)m.gid(xm, ym) != umode && m.gnosols(xm, ym) + m.gdef(xm, ym) < num3)
+							if (issolmove && m.gid(xm, ym) != umode && m.gnosols(xm, ym) + m.gdef(xm, ym) < sols)
 							{
 								cred += UnityEngine.Random.Range(2, 6 + dif);
-								int num4 = m.gbuild(xm, ym);
-								if (num4 == 2)
+								int build = m.gbuild(xm, ym);
+								if (build == 2)
 								{
 									cred += UnityEngine.Random.Range(20, 50 + dif * 15);
 								}
-								else if (num4 != 0)
+								else if (build != 0)
 								{
 									cred += 12 + dif * 7;
 								}
 							}
-							num++;
-							m.startmove(xm, ym, xo, yo, umode, num3);
+							moved++;
+							m.startmove(xm, ym, xo, yo, umode, sols);
 						}
 					}
 				}
@@ -770,40 +746,38 @@ public class BotPlayer : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060000DA RID: 218 RVA: 0x0000ABD4 File Offset: 0x00008DD4
 	private void findcloseyellow()
 	{
 		siz = Mathf.Max(5, bosiz / 4);
 		closex = -1;
-		int num = 10000;
+		int best = 10000;
 		// The search window is a square of half-width siz; the nearest tile of the human player,
 		// by squared distance, is kept.
-		for (int i = -siz; i < siz; i++)
+		for (int dx = -siz; dx < siz; dx++)
 		{
-			for (int j = -siz; j < siz; j++)
+			for (int dy = -siz; dy < siz; dy++)
 			{
-				if (i + focx > -1 && i + focx < bosiz && j + focy > -1 && j + focy < bosiz)
+				if (dx + focx > -1 && dx + focx < bosiz && dy + focy > -1 && dy + focy < bosiz)
 				{
-					int num2 = (int)m.gid(i + focx, j + focy);
-					if ((num2 == Main.umode || (num2 == 0 && m.gbuild(i + focx, j + focy) == Main.umode)) && i * i + j * j < num)
+					int id = m.gid(dx + focx, dy + focy);
+					if ((id == Main.umode || (id == 0 && m.gbuild(dx + focx, dy + focy) == Main.umode)) && dx * dx + dy * dy < best)
 					{
-						num = i * i + j * j;
-						closex = i + focx;
-						closey = j + focy;
+						best = dx * dx + dy * dy;
+						closex = dx + focx;
+						closey = dy + focy;
 					}
 				}
 			}
 		}
 	}
 
-	// Token: 0x060000DB RID: 219 RVA: 0x0000AAF0 File Offset: 0x00008CF0
 	private bool hasvalidfocuspoint()
 	{
 		if (focx <= -1)
 		{
 			return false;
 		}
-		if ((int)m.gid(focx, focy) == umode)
+		if (m.gid(focx, focy) == umode)
 		{
 			return true;
 		}
@@ -816,7 +790,6 @@ public class BotPlayer : MonoBehaviour
 		return false;
 	}
 
-	// Token: 0x060000DC RID: 220 RVA: 0x0000AB48 File Offset: 0x00008D48
 	private void DoBotThings()
 	{
 		if (PhotonNetwork.isMasterClient && !defeated)
@@ -894,25 +867,23 @@ public class BotPlayer : MonoBehaviour
 				}
 			}
 		}
-		int num;
+		int maxwait;
 		if (provoker != 0)
 		{
 			// A provoked bot acts again within at most 6-dif seconds.
-			num = 7 - dif;
+			maxwait = 7 - dif;
 		}
 		else
 		{
-			num = maxt;
+			maxwait = maxt;
 		}
 		// Credits are capped each turn: 400 plus 200 per difficulty level.
 		cred = Mathf.Min(400 + dif * 200, cred);
-		base.Invoke("DoBotThings", (float)UnityEngine.Random.Range(1, num));
+		Invoke("DoBotThings", UnityEngine.Random.Range(1, maxwait));
 	}
 
-	// Token: 0x0400009D RID: 157
 	private int focx = -1;
 
-	// Token: 0x0400009E RID: 158
 	private string[] movebasechat = new string[]
 	{
 		"We're moving our base!",
@@ -928,7 +899,6 @@ public class BotPlayer : MonoBehaviour
 		"We must retreat soldiers!"
 	};
 
-	// Token: 0x0400009F RID: 159
 	private int[] ranges = new int[]
 	{
 		4,
@@ -937,7 +907,6 @@ public class BotPlayer : MonoBehaviour
 		7
 	};
 
-	// Token: 0x040000A0 RID: 160
 	private int[] maxtimeout = new int[]
 	{
 		12,
@@ -946,19 +915,14 @@ public class BotPlayer : MonoBehaviour
 		6
 	};
 
-	// Token: 0x040000A1 RID: 161
 	private int range = 5;
 
-	// Token: 0x040000A2 RID: 162
 	private int maxt = 8;
 
-	// Token: 0x040000A3 RID: 163
 	private int botmode = 3;
 
-	// Token: 0x040000A4 RID: 164
 	private int mincred = 250;
 
-	// Token: 0x040000A5 RID: 165
 	private int[] buildingtoprice = new int[]
 	{
 		0,
@@ -975,13 +939,10 @@ public class BotPlayer : MonoBehaviour
 		0
 	};
 
-	// Token: 0x040000A6 RID: 166
 	public int mfocx = -1;
 
-	// Token: 0x040000A7 RID: 167
 	private int siz = 5;
 
-	// Token: 0x040000A8 RID: 168
 	private string[] botchat = new string[]
 	{
 		"I hope I'll win...",
