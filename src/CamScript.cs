@@ -46,40 +46,40 @@ public class CamScript : MonoBehaviour
             var touch2 = Input.GetTouch(1).position;//second finger
             var center = (touch1 + touch2) / 2; //center of the screen between the two fingers
             var diff = Vector2.Distance(touch1, touch2);// distance between the two fingers
-            float diff2, diff3; // absolut distance change between two fingers in game coordinates
+            float worlddist, sizechange; // absolut distance change between two fingers in game coordinates
 
             // The z of 10 is the distance from the camera at z=-10 to the z=0 plane.
             var touch1world = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(touch1.x, touch1.y, 10)); //transform pix to screen coordinates
             var touch2world = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(touch2.x, touch2.y, 10));//transform pix to screen coordinates
             var centerworld = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(center.x, center.y, 10));//transform pix to screen coordinates
 
-            diff2 = Vector3.Distance(touch1world, touch2world); //get the new finger distance in game coordinates
+            worlddist = Vector3.Distance(touch1world, touch2world); //get the new finger distance in game coordinates
 
             // The first frame of a pinch only stores positions below, so stale values from an
             // earlier gesture never move the camera.
             if (Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved) //are both fingers zooming?
             {
                 // Fingers closing shrink the world distance and grow the size: oldworlddist 4 and
-                // diff2 3 take size 6 to 7.
-                diff3 = oldworlddist - diff2;
+                // worlddist 3 take size 6 to 7.
+                sizechange = oldworlddist - worlddist;
 
                 // Shifts the camera by how far the world point under the finger centre moved, so
                 // that point stays under the fingers.
-                var yy = transform.position.x + (oldworldcenter.x - centerworld.x); //change in center in x axis
-                var zz = transform.position.y + (oldworldcenter.y - centerworld.y); //change in center in y axis
+                var newx = transform.position.x + (oldworldcenter.x - centerworld.x); //change in center in x axis
+                var newy = transform.position.y + (oldworldcenter.y - centerworld.y); //change in center in y axis
                 var ortho = c.orthographicSize; //current orthographic size
                 // Half the view width in world units: size 5 at 1920x1080 gives 8.89.
                 var aspexy = ortho * Screen.width / Screen.height; // horizontal screen size in game corrdinates
 
                 // Keeps the view within the field plus a 0.5 margin (bosiz 20, size 5: y in
                 // 4.5..15.5), or centres it when the view is taller than half the field.
-                if (ortho < Main.bosiz / 2) { zz = Mathf.Max(Mathf.Min(Main.bosiz - ortho + 0.5f, zz), ortho - 0.5f); }  // dont show outside the playing field in vertical axis
-                else { zz = Main.bosiz / 2; }
-                if (aspexy < Main.bosiz / 2) { yy = Mathf.Max(Mathf.Min(Main.bosiz - aspexy + 0.5f, yy), aspexy - 0.5f); }
-                else { yy = Main.bosiz / 2; } // dont show outside the playing field in horizontal axis
+                if (ortho < Main.bosiz / 2) { newy = Mathf.Max(Mathf.Min(Main.bosiz - ortho + 0.5f, newy), ortho - 0.5f); }  // dont show outside the playing field in vertical axis
+                else { newy = Main.bosiz / 2; }
+                if (aspexy < Main.bosiz / 2) { newx = Mathf.Max(Mathf.Min(Main.bosiz - aspexy + 0.5f, newx), aspexy - 0.5f); }
+                else { newx = Main.bosiz / 2; } // dont show outside the playing field in horizontal axis
 
-                transform.position = new Vector3(yy, zz, -10); //change the camera position
-                c.orthographicSize = Mathf.Min(Mathf.Max(c.orthographicSize + diff3, minviewsiz), maxviewsiz); //change the orthographicsize of the camera (in a way so that the object under your finger stays under your finer when zooming
+                transform.position = new Vector3(newx, newy, -10); //change the camera position
+                c.orthographicSize = Mathf.Min(Mathf.Max(c.orthographicSize + sizechange, minviewsiz), maxviewsiz); //change the orthographicsize of the camera (in a way so that the object under your finger stays under your finer when zooming
 
                 // With the default maxviewsiz of 10 only the else branch runs, which calls
                 // setingameguisiz every pinch frame.
@@ -132,13 +132,13 @@ public class CamScript : MonoBehaviour
     /// </summary>
     public void movetonewpos(Vector3 v, float ort)
     {
-        float xxx = v.x;  //to keep v unchanged
-        float yyy = v.y;
+        float x = v.x;  //to keep v unchanged
+        float y = v.y;
 
-        if (ort < Main.bosiz / 2) { yyy = Mathf.Max(Mathf.Min(Main.bosiz - ort + 2, yyy), ort - 2); xxx = Mathf.Max(Mathf.Min(Main.bosiz - ort + 2, xxx), ort - 2); } // cam pos must be within playing field
+        if (ort < Main.bosiz / 2) { y = Mathf.Max(Mathf.Min(Main.bosiz - ort + 2, y), ort - 2); x = Mathf.Max(Mathf.Min(Main.bosiz - ort + 2, x), ort - 2); } // cam pos must be within playing field
 
-        v.x = xxx;
-        v.y = yyy;
+        v.x = x;
+        v.y = y;
 
         moveto = v;
         zoomto = ort;
@@ -152,18 +152,18 @@ public class CamScript : MonoBehaviour
     /// </summary>
     public void movetonewpos2(Vector3 v, float ort)
     {
-        float xxx = v.x;
-        float yyy = v.y;
+        float x = v.x;
+        float y = v.y;
 
         var ortho = Camera.main.orthographicSize;
         var aspexy = ortho * Screen.width / Screen.height;
 
-        yyy = Mathf.Max(Mathf.Min(Main.bosiz - ortho + 0.5f, yyy), ortho - 0.5f);
-        xxx = Mathf.Max(Mathf.Min(Main.bosiz - aspexy + 0.5f, xxx), aspexy - 0.5f);
+        y = Mathf.Max(Mathf.Min(Main.bosiz - ortho + 0.5f, y), ortho - 0.5f);
+        x = Mathf.Max(Mathf.Min(Main.bosiz - aspexy + 0.5f, x), aspexy - 0.5f);
         
 
-        v.x = xxx;
-        v.y = yyy;
+        v.x = x;
+        v.y = y;
 
         moveto = v;
         

@@ -17,9 +17,9 @@ public class EOLButton : MonoBehaviour {
         if (GUI.Button(r, ">>", buttonstyle))
         {
             GameObject.Find("Scripts");
-            GameObject canvas = GameObject.Find("Music");
+            GameObject music = GameObject.Find("Music");
 
-            canvas.GetComponent<AudioSource>().Play();
+            music.GetComponent<AudioSource>().Play();
 
             Destroy(gameObject);
 
