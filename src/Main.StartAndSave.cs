@@ -7,71 +7,70 @@ public partial class Main : MonoBehaviour
 
 	private void setguisiz()
 	{
-		this.guih = (int)((float)Screen.height * 0.3f);
-		int num = Screen.width;
-		this.testrect = new Rect(0f, (float)(this.guih / 2), 200f, 50f);
-		this.txtrect = new Rect(0f, (float)(this.guih / 3), (float)num * 0.7f, (float)(this.guih / 6));
-		this.txtrect9 = new Rect(0f, (float)(2 * this.guih / 3), (float)(num / 2), (float)(this.guih / 3));
-		this.txtrect10 = new Rect(0f, (float)(Screen.height * 9 / 10), (float)(Screen.width * 3 / 4), (float)(Screen.height / 10));
-		this.txtrect11 = new Rect((float)(3 * Screen.width / 4), (float)(Screen.height * 9 / 10), (float)(Screen.width / 4), (float)(Screen.height / 10));
-		this.chatscreenrect = new Rect(0f, (float)(Screen.height / 2), (float)Screen.width, (float)(4 * Screen.height / 10));
-		this.chatscreenrect2 = new Rect(0f, (float)(Screen.height / 2), (float)Screen.width, (float)(5 * Screen.height / 10));
-		this.closechatrect = new Rect(0f, (float)(Screen.height / 2 - this.guih / 6), (float)(num / 4), (float)(this.guih / 6));
-		this.closechatrect2 = new Rect(0f, 0f, (float)Screen.width, (float)(Screen.height / 2));
-		this.txtrect12 = new Rect((float)(Screen.width / 4), 0f, (float)num * 0.7f - (float)(num / 4), (float)(this.guih / 6));
-		this.ingametitlerect = new Rect(0f, 0f, (float)(num / 2), (float)(this.guih / 3));
-		this.menubuttonrect = new Rect(0f, 0f, (float)(num / 4), (float)(this.guih / 6));
-		this.menubuttonrecttest = new Rect(0f, 0f, (float)(num / 4), (float)(this.guih / 6));
-		this.pwbuttonrect = new Rect(0f, (float)(this.guih / 6), (float)(num / 4), (float)(this.guih / 6));
-		this.spybuttonrect = new Rect((float)(num / 4), (float)(this.guih / 6), (float)(num / 4), (float)(this.guih / 6));
-		this.destroybuttonrect = new Rect(0f, (float)(this.guih / 3), (float)(num / 4), (float)(this.guih / 6));
-		this.zoomoutrect = new Rect((float)(Screen.width - Screen.width / 8), (float)(Screen.height - Screen.width / 8), (float)(Screen.width / 8), (float)(Screen.width / 8));
-		this.chatrect = new Rect(0f, (float)(Screen.height - Screen.width / 8), (float)(Screen.width / 8), (float)(Screen.width / 8));
-		this.introvidrect = new Rect((float)(2 * Screen.width / 8), (float)(Screen.height - Screen.width / 8), (float)(4 * Screen.width / 8), (float)(Screen.width / 8));
-		this.offlinerect = new Rect((float)(Screen.width - Screen.width / 4), (float)Screen.height - 1.5f * (float)Screen.width / 8f, (float)(Screen.width / 4), 1.5f * (float)Screen.width / 8f);
-		this.buyrect = new Rect(0f, (float)(Screen.height - Screen.width / 4), (float)(Screen.width / 4), (float)(Screen.width / 8));
-		this.sharerect = new Rect((float)(Screen.width / 8), (float)(Screen.height - Screen.width / 8), (float)(Screen.width / 8), (float)(Screen.width / 8));
-		this.helprect = new Rect((float)(num / 2), (float)(this.guih / 6), (float)(num / 6), (float)(this.guih / 6));
-		this.goalrect = new Rect((float)(num / 3), 0f, (float)(num / 6), (float)(this.guih / 6));
-		this.versionrect = new Rect(0f, 0f, (float)(Screen.width / 10), (float)(Screen.width / 10));
-		this.MainMenuArea = new Rect((float)(Screen.width / 4), (float)(Screen.height / 4), (float)(Screen.width / 2), (float)(Screen.height / 2));
-		this.TitleRect = new Rect(0f, 30f, (float)Screen.width, (float)(Screen.height / 5));
-		this.TitleRect2 = new Rect(0f, 0f, (float)Screen.width, (float)(Screen.width * 100 / 500));
-		this.namerect = new Rect((float)(Screen.width / 4), (float)(5 * Screen.height / 20 - 5), (float)(Screen.width / 2), (float)(Screen.height / 20));
-		this.PlayButtonRect = new Rect((float)(Screen.width / 4), (float)(6 * Screen.height / 20), (float)(Screen.width / 2), (float)(Screen.height / 4));
-		this.InstrRect = new Rect(0f, (float)(Screen.height / 2 + 100), (float)Screen.width, (float)(Screen.height / 2 - Screen.height / 8 - 100));
-		this.PlayButtonRect2 = new Rect((float)(3 * Screen.width / 4 + 10), (float)(6 * Screen.height / 20), (float)(Screen.width / 4 - 20), (float)(Screen.height / 16));
-		this.PlayButtonRect3 = new Rect((float)(3 * Screen.width / 4 + 10), 0f, (float)(Screen.width / 4 - 10), (float)(Screen.height / 16));
-		this.PlayButtonRect4 = new Rect((float)(Screen.width / 4), (float)(Screen.height / 2 + 100), (float)(Screen.width / 2), (float)(Screen.height / 4));
-		this.PlayButtonRect5 = new Rect((float)(3 * Screen.width / 4 + 10), (float)(6 * Screen.height / 20 + Screen.height / 16 + 20), (float)(Screen.width / 4 - 20), (float)(Screen.height / 16));
-		this.PlayButtonRect6 = new Rect((float)(3 * Screen.width / 4 + 10), (float)(6 * Screen.height / 20 + 2 * Screen.height / 16 + 40), (float)(Screen.width / 4 - 20), (float)(Screen.height / 16));
-		this.PlayButtonRect6b = new Rect((float)(3 * Screen.width / 4 + 10), (float)(6 * Screen.height / 20 + Screen.height / 16 + 40), (float)(Screen.width / 4 - 20), (float)(Screen.height / 8));
-		this.PlayButtonRect7 = new Rect((float)(3 * Screen.width / 4 + 10), (float)(4 * Screen.height / 20), (float)(Screen.width / 4 - 20), (float)(Screen.height / 16));
-		this.PrivButtonRect = new Rect((float)(Screen.width / 4), (float)(Screen.height - Screen.width / 4), (float)(Screen.width / 4), (float)(Screen.width / 8));
-		this.onlinecountrect = new Rect((float)(Screen.width / 4), (float)(11 * Screen.height / 20 + 10), (float)(Screen.width / 2), (float)(Screen.height / 20));
-		this.starrect = new Rect((float)(Screen.width / 4), (float)(4 * Screen.height / 20), (float)(Screen.width / 2), (float)(Screen.height / 40));
-		this.sharerect2 = new Rect((float)(3 * Screen.width / 4 + 10), (float)(11 * Screen.height / 20 + 10), (float)(Screen.width / 10), (float)(Screen.width / 10));
-		this.sharerect3 = new Rect((float)(3 * Screen.width / 4) - (float)Screen.width * 0.05f + 10f, (float)(12 * Screen.height / 20 + 10), (float)Screen.width * 0.2f, (float)(Screen.width / 10));
-		this.yesrect = new Rect((float)(Screen.width / 8 - 5), (float)(11 * Screen.height / 20 + 10), (float)(3 * Screen.width / 8), (float)(Screen.height / 8));
-		this.norect = new Rect((float)(Screen.width / 2 + 5), (float)(11 * Screen.height / 20 + 10), (float)(3 * Screen.width / 8), (float)(Screen.height / 8));
-		this.escaperect = new Rect((float)(Screen.width / 4 - 5), (float)(14 * Screen.height / 20 + 10), (float)(Screen.width / 2), (float)(Screen.height / 10));
-		this.escaperect2 = new Rect(10f, (float)(14 * Screen.height / 20 + 10), (float)(Screen.width / 2 - 30), (float)(Screen.height / 10));
-		this.escaperect3 = new Rect((float)(Screen.width / 4), (float)(14 * Screen.height / 20 + 10), (float)(Screen.width / 2), (float)(Screen.height / 10));
-		this.conquerrect = new Rect((float)(Screen.width / 4), (float)(11 * Screen.height / 20 + 10), (float)(Screen.width / 2), (float)(Screen.height / 10));
-		this.JoinButtonRect = new Rect((float)(Screen.width / 4), (float)(Screen.height / 2 + 5), (float)(Screen.width / 2), (float)(Screen.height / 4));
-		this.ScreenRect = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
-		this.wsrect = new Rect(0f, 100f, (float)Screen.width, (float)(Screen.height - 100));
-		this.specialrect = new Rect(50f, 100f, (float)(Screen.width - 100), (float)(Screen.height - 100));
-		this.buildmenrect = new Rect(50f, 50f, (float)(Screen.width - 100), (float)(Screen.height - 100));
-		this.ingamerect = new Rect(0f, 0f, (float)(Screen.width / 2), (float)Screen.height * 0.3f);
-		this.ingamerect2 = new Rect(0f, (float)Screen.height * 0.3f, (float)Screen.width, (float)Screen.height * 0.7f - (float)Screen.width);
-		this.cam2rect = new Rect((float)(Screen.width / 2), 0f, (float)(Screen.width / 2), (float)Screen.height * 0.3f);
+		this.guih = (int)(Screen.height * 0.3f);
+		this.testrect = new Rect(0f, this.guih / 2, 200f, 50f);
+		this.txtrect = new Rect(0f, this.guih / 3, Screen.width * 0.7f, this.guih / 6);
+		this.txtrect9 = new Rect(0f, 2 * this.guih / 3, Screen.width / 2, this.guih / 3);
+		this.txtrect10 = new Rect(0f, Screen.height * 9 / 10, Screen.width * 3 / 4, Screen.height / 10);
+		this.txtrect11 = new Rect(3 * Screen.width / 4, Screen.height * 9 / 10, Screen.width / 4, Screen.height / 10);
+		this.chatscreenrect = new Rect(0f, Screen.height / 2, Screen.width, 4 * Screen.height / 10);
+		this.chatscreenrect2 = new Rect(0f, Screen.height / 2, Screen.width, 5 * Screen.height / 10);
+		this.closechatrect = new Rect(0f, Screen.height / 2 - this.guih / 6, Screen.width / 4, this.guih / 6);
+		this.closechatrect2 = new Rect(0f, 0f, Screen.width, Screen.height / 2);
+		this.txtrect12 = new Rect(Screen.width / 4, 0f, Screen.width * 0.7f - Screen.width / 4, this.guih / 6);
+		this.ingametitlerect = new Rect(0f, 0f, Screen.width / 2, this.guih / 3);
+		this.menubuttonrect = new Rect(0f, 0f, Screen.width / 4, this.guih / 6);
+		this.menubuttonrecttest = new Rect(0f, 0f, Screen.width / 4, this.guih / 6);
+		this.pwbuttonrect = new Rect(0f, this.guih / 6, Screen.width / 4, this.guih / 6);
+		this.spybuttonrect = new Rect(Screen.width / 4, this.guih / 6, Screen.width / 4, this.guih / 6);
+		this.destroybuttonrect = new Rect(0f, this.guih / 3, Screen.width / 4, this.guih / 6);
+		this.zoomoutrect = new Rect(Screen.width - Screen.width / 8, Screen.height - Screen.width / 8, Screen.width / 8, Screen.width / 8);
+		this.chatrect = new Rect(0f, Screen.height - Screen.width / 8, Screen.width / 8, Screen.width / 8);
+		this.introvidrect = new Rect(2 * Screen.width / 8, Screen.height - Screen.width / 8, 4 * Screen.width / 8, Screen.width / 8);
+		this.offlinerect = new Rect(Screen.width - Screen.width / 4, Screen.height - 1.5f * Screen.width / 8f, Screen.width / 4, 1.5f * Screen.width / 8f);
+		this.buyrect = new Rect(0f, Screen.height - Screen.width / 4, Screen.width / 4, Screen.width / 8);
+		this.sharerect = new Rect(Screen.width / 8, Screen.height - Screen.width / 8, Screen.width / 8, Screen.width / 8);
+		this.helprect = new Rect(Screen.width / 2, this.guih / 6, Screen.width / 6, this.guih / 6);
+		this.goalrect = new Rect(Screen.width / 3, 0f, Screen.width / 6, this.guih / 6);
+		this.versionrect = new Rect(0f, 0f, Screen.width / 10, Screen.width / 10);
+		this.MainMenuArea = new Rect(Screen.width / 4, Screen.height / 4, Screen.width / 2, Screen.height / 2);
+		this.TitleRect = new Rect(0f, 30f, Screen.width, Screen.height / 5);
+		this.TitleRect2 = new Rect(0f, 0f, Screen.width, Screen.width * 100 / 500);
+		this.namerect = new Rect(Screen.width / 4, 5 * Screen.height / 20 - 5, Screen.width / 2, Screen.height / 20);
+		this.PlayButtonRect = new Rect(Screen.width / 4, 6 * Screen.height / 20, Screen.width / 2, Screen.height / 4);
+		this.InstrRect = new Rect(0f, Screen.height / 2 + 100, Screen.width, Screen.height / 2 - Screen.height / 8 - 100);
+		this.PlayButtonRect2 = new Rect(3 * Screen.width / 4 + 10, 6 * Screen.height / 20, Screen.width / 4 - 20, Screen.height / 16);
+		this.PlayButtonRect3 = new Rect(3 * Screen.width / 4 + 10, 0f, Screen.width / 4 - 10, Screen.height / 16);
+		this.PlayButtonRect4 = new Rect(Screen.width / 4, Screen.height / 2 + 100, Screen.width / 2, Screen.height / 4);
+		this.PlayButtonRect5 = new Rect(3 * Screen.width / 4 + 10, 6 * Screen.height / 20 + Screen.height / 16 + 20, Screen.width / 4 - 20, Screen.height / 16);
+		this.PlayButtonRect6 = new Rect(3 * Screen.width / 4 + 10, 6 * Screen.height / 20 + 2 * Screen.height / 16 + 40, Screen.width / 4 - 20, Screen.height / 16);
+		this.PlayButtonRect6b = new Rect(3 * Screen.width / 4 + 10, 6 * Screen.height / 20 + Screen.height / 16 + 40, Screen.width / 4 - 20, Screen.height / 8);
+		this.PlayButtonRect7 = new Rect(3 * Screen.width / 4 + 10, 4 * Screen.height / 20, Screen.width / 4 - 20, Screen.height / 16);
+		this.PrivButtonRect = new Rect(Screen.width / 4, Screen.height - Screen.width / 4, Screen.width / 4, Screen.width / 8);
+		this.onlinecountrect = new Rect(Screen.width / 4, 11 * Screen.height / 20 + 10, Screen.width / 2, Screen.height / 20);
+		this.starrect = new Rect(Screen.width / 4, 4 * Screen.height / 20, Screen.width / 2, Screen.height / 40);
+		this.sharerect2 = new Rect(3 * Screen.width / 4 + 10, 11 * Screen.height / 20 + 10, Screen.width / 10, Screen.width / 10);
+		this.sharerect3 = new Rect(3 * Screen.width / 4 - Screen.width * 0.05f + 10f, 12 * Screen.height / 20 + 10, Screen.width * 0.2f, Screen.width / 10);
+		this.yesrect = new Rect(Screen.width / 8 - 5, 11 * Screen.height / 20 + 10, 3 * Screen.width / 8, Screen.height / 8);
+		this.norect = new Rect(Screen.width / 2 + 5, 11 * Screen.height / 20 + 10, 3 * Screen.width / 8, Screen.height / 8);
+		this.escaperect = new Rect(Screen.width / 4 - 5, 14 * Screen.height / 20 + 10, Screen.width / 2, Screen.height / 10);
+		this.escaperect2 = new Rect(10f, 14 * Screen.height / 20 + 10, Screen.width / 2 - 30, Screen.height / 10);
+		this.escaperect3 = new Rect(Screen.width / 4, 14 * Screen.height / 20 + 10, Screen.width / 2, Screen.height / 10);
+		this.conquerrect = new Rect(Screen.width / 4, 11 * Screen.height / 20 + 10, Screen.width / 2, Screen.height / 10);
+		this.JoinButtonRect = new Rect(Screen.width / 4, Screen.height / 2 + 5, Screen.width / 2, Screen.height / 4);
+		this.ScreenRect = new Rect(0f, 0f, Screen.width, Screen.height);
+		this.wsrect = new Rect(0f, 100f, Screen.width, Screen.height - 100);
+		this.specialrect = new Rect(50f, 100f, Screen.width - 100, Screen.height - 100);
+		this.buildmenrect = new Rect(50f, 50f, Screen.width - 100, Screen.height - 100);
+		this.ingamerect = new Rect(0f, 0f, Screen.width / 2, Screen.height * 0.3f);
+		this.ingamerect2 = new Rect(0f, Screen.height * 0.3f, Screen.width, Screen.height * 0.7f - Screen.width);
+		this.cam2rect = new Rect(Screen.width / 2, 0f, Screen.width / 2, Screen.height * 0.3f);
 		this.buth = Screen.height / 14;
 		GameObject gameObject = GameObject.Find("Cam2");
 		Rect rect = gameObject.GetComponent<Camera>().rect;
 		// The minimap camera's height is set from its width times the screen aspect, so the view
 		// comes out square in pixels. It is then pinned to the top edge of the screen.
-		rect.height = rect.width * (float)Screen.width / (float)Screen.height;
+		rect.height = rect.width * Screen.width / Screen.height;
 		this.minimapsizy = rect.height;
 		this.minimapsizx = rect.width;
 		rect.y = 1f - rect.height;
@@ -126,27 +125,27 @@ public partial class Main : MonoBehaviour
 		this.xnocells = this.nocells * Screen.width / Screen.height;
 		this.xnocells2 = this.xnocells * 2;
 		this.celsiz = Screen.height / this.nocells;
-		this.numrect = new Rect(0f, 0f, (float)(this.celsiz), (float)(this.celsiz));
+		this.numrect = new Rect(0f, 0f, this.celsiz, this.celsiz);
 		this.maxfontsiz = 0;
 		// This searches in steps of 4, up to 36, for the largest soldier font whose widest count
 		// still fits inside one cell.
 		for (int i = 4; i < 40; i += 4)
 		{
 			this.solstyle.fontSize = i;
-			if (this.solstyle.CalcSize(this.maxsolcontent).x >= (float)(this.celsiz))
+			if (this.solstyle.CalcSize(this.maxsolcontent).x >= this.celsiz)
 			{
 				break;
 			}
 			this.maxfontsiz = i;
 		}
 		this.solstyle.fontSize = this.maxfontsiz;
-		this.namestyle.fontSize = (int)((float)this.maxfontsiz * 0.6f);
+		this.namestyle.fontSize = (int)(this.maxfontsiz * 0.6f);
 		this.namestylezo.fontSize = this.namestyle.fontSize;
-		this.numrect2 = new Rect(0f, 0f, (float)(Screen.height / (this.nocells * 2)), (float)(Screen.height / (this.nocells * 2)));
-		this.numrect3 = new Rect(0f, 0f, (float)(Screen.height / (this.nocells * 2)), 5f);
-		this.numrect4 = new Rect(0f, 0f, (float)(Screen.height / (this.nocells * 3)), (float)(Screen.height / (this.nocells * 3)));
-		this.numrect5 = new Rect(0f, 0f, (float)(Screen.height / (this.nocells * 4)), (float)(Screen.height / (this.nocells * 4)));
-		this.numrect6 = new Rect(0f, 0f, (float)(Screen.height / (this.nocells)), (float)(Screen.height / (this.nocells * 4)));
+		this.numrect2 = new Rect(0f, 0f, Screen.height / (this.nocells * 2), Screen.height / (this.nocells * 2));
+		this.numrect3 = new Rect(0f, 0f, Screen.height / (this.nocells * 2), 5f);
+		this.numrect4 = new Rect(0f, 0f, Screen.height / (this.nocells * 3), Screen.height / (this.nocells * 3));
+		this.numrect5 = new Rect(0f, 0f, Screen.height / (this.nocells * 4), Screen.height / (this.nocells * 4));
+		this.numrect6 = new Rect(0f, 0f, Screen.height / this.nocells, Screen.height / (this.nocells * 4));
 	}
 
 
@@ -305,17 +304,17 @@ public partial class Main : MonoBehaviour
 
 	void savegold(string ol)
 	{
-		byte[] b = new byte[bosiz * bosiz * 2];
+		byte[] data = new byte[bosiz * bosiz * 2];
 		for (int i = 0; i < bosiz * bosiz; i++)
 		{
 			// Each cell takes two bytes, low byte first, so gold 300 is written as 0x2C then 0x01.
 			// Only bits 0..15 survive, so the value must stay within 0..65535 to load back
 			// unchanged.
-			b[i * 2] = (byte)(gold[i] & 0xFF);
-			b[i * 2 + 1] = (byte)(gold[i] >> 8);
+			data[i * 2] = (byte)(gold[i] & 0xFF);
+			data[i * 2 + 1] = (byte)(gold[i] >> 8);
 		}
 
-		PlayerPrefs.SetString(ol + "gold2", Convert.ToBase64String(b));
+		PlayerPrefs.SetString(ol + "gold2", Convert.ToBase64String(data));
 
 	}
 
@@ -327,13 +326,13 @@ public partial class Main : MonoBehaviour
 		{
 			// The saved string must hold at least bosiz*bosiz*2 bytes. A save written under a
 			// smaller bosiz makes this loop read past the end and throw.
-			byte[] a = Convert.FromBase64String(PlayerPrefs.GetString(ol + "gold2"));
+			byte[] data = Convert.FromBase64String(PlayerPrefs.GetString(ol + "gold2"));
 			for (int i = 0; i < bosiz * bosiz; i++)
 			{
 				// Each cell is stored as two bytes, low byte first, so a value of 300 is read back
 				// from 0x2C and 0x01 as (1 << 8) + 44. This round-trip keeps only the low 16 bits,
 				// so gold must stay within 0..65535 or it comes back changed.
-				gold[i] = (a[i * 2 + 1] << 8) + a[i * 2];
+				gold[i] = (data[i * 2 + 1] << 8) + data[i * 2];
 
 			}
 		}
@@ -606,11 +605,11 @@ public partial class Main : MonoBehaviour
 			{
 				this.randcol[0] = this.getsprite(i).texture.GetPixel(0, 0);
 				this.randcol[1] = this.getsprite(this.iup).texture.GetPixel(0, 0);
-				for (int i1 = 0; i1 < 16; i1++)
+				for (int dx = 0; dx < 16; dx++)
 				{
-					for (int i2 = 0; i2 < 2; i2++)
+					for (int dy = 0; dy < 2; dy++)
 					{
-						this.TexMain.SetPixel(x * 16 + i1, y * 16 + i2, this.randcol[((int)(Mask.M1[o, i2 * 16 + i1]))]);
+						this.TexMain.SetPixel(x * 16 + dx, y * 16 + dy, this.randcol[Mask.M1[o, dy * 16 + dx]]);
 					}
 				}
 			}
@@ -627,11 +626,11 @@ public partial class Main : MonoBehaviour
 			{
 				this.randcol[0] = this.getsprite(i).texture.GetPixel(0, 0);
 				this.randcol[1] = this.getsprite(this.iup).texture.GetPixel(0, 0);
-				for (int i1 = 0; i1 < 16; i1++)
+				for (int dy = 0; dy < 16; dy++)
 				{
-					for (int i2 = 0; i2 < 2; i2++)
+					for (int dx = 0; dx < 2; dx++)
 					{
-						this.TexMain.SetPixel(x * 16 + i2, y * 16 + i1, this.randcol[((int)(Mask.M1[o, i2 * 16 + i1]))]);
+						this.TexMain.SetPixel(x * 16 + dx, y * 16 + dy, this.randcol[Mask.M1[o, dx * 16 + dy]]);
 					}
 				}
 			}
