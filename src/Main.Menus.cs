@@ -8,15 +8,15 @@ public partial class Main : MonoBehaviour
 		GUI.DrawTexture(this.ScreenRect, this.menubackground, ScaleMode.StretchToFill);
 		// Each row is one twelfth of the area high. The action button takes three quarters of the
 		// width and the "?" help button takes the rest.
-		float num = this.buildmenrect.height / 12f;
+		float rowh = this.buildmenrect.height / 12f;
 		float width = 3f * this.buildmenrect.width / 4f;
-		float width2 = this.buildmenrect.width / 4f;
+		float helpwidth = this.buildmenrect.width / 4f;
 		GUILayout.BeginArea(this.buildmenrect);
 		GUILayout.Label("Build what?\nGold: " + Main.cred, this.txtstle, Array.Empty<GUILayoutOption>());
 		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
 		if (GUILayout.Button(this.buildcontent[1], this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
+			GUILayout.Height(rowh),
 			GUILayout.Width(width)
 		}))
 		{
@@ -24,8 +24,8 @@ public partial class Main : MonoBehaviour
 		}
 		if (GUILayout.Button("?", this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
-			GUILayout.Width(width2)
+			GUILayout.Height(rowh),
+			GUILayout.Width(helpwidth)
 		}))
 		{
 			this.setmsg(24, this.buildcontent[1].tooltip, 0, -1, 0);
@@ -34,7 +34,7 @@ public partial class Main : MonoBehaviour
 		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
 		if (GUILayout.Button(this.buildcontent[3], this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
+			GUILayout.Height(rowh),
 			GUILayout.Width(width)
 		}))
 		{
@@ -75,8 +75,8 @@ public partial class Main : MonoBehaviour
 		}
 		if (GUILayout.Button("?", this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
-			GUILayout.Width(width2)
+			GUILayout.Height(rowh),
+			GUILayout.Width(helpwidth)
 		}))
 		{
 			this.setmsg(24, this.buildcontent[3].tooltip, 0, -1, 0);
@@ -85,7 +85,7 @@ public partial class Main : MonoBehaviour
 		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
 		if (GUILayout.Button(this.buildcontent[5], this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
+			GUILayout.Height(rowh),
 			GUILayout.Width(width)
 		}))
 		{
@@ -132,8 +132,8 @@ public partial class Main : MonoBehaviour
 		}
 		if (GUILayout.Button("?", this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
-			GUILayout.Width(width2)
+			GUILayout.Height(rowh),
+			GUILayout.Width(helpwidth)
 		}))
 		{
 			this.setmsg(24, this.buildcontent[5].tooltip, 0, -1, 0);
@@ -142,7 +142,7 @@ public partial class Main : MonoBehaviour
 		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
 		if (GUILayout.Button(this.buildcontent[9], this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
+			GUILayout.Height(rowh),
 			GUILayout.Width(width)
 		}))
 		{
@@ -181,8 +181,8 @@ public partial class Main : MonoBehaviour
 		}
 		if (GUILayout.Button("?", this.buttonstyle, new GUILayoutOption[]
 		{
-			GUILayout.Height(num),
-			GUILayout.Width(width2)
+			GUILayout.Height(rowh),
+			GUILayout.Width(helpwidth)
 		}))
 		{
 			this.setmsg(24, this.buildcontent[9].tooltip, 0, -1, 0);
@@ -194,7 +194,7 @@ public partial class Main : MonoBehaviour
 			// Soldiers sell for 2 gold each, so 7 soldiers give +14.
 			if (GUILayout.Button("Sell soldiers +$" + this.gnosols(Main.selx, Main.sely) * 2, this.buttonstyle, new GUILayoutOption[]
 			{
-				GUILayout.Height(num),
+				GUILayout.Height(rowh),
 				GUILayout.Width(width)
 			}))
 			{
@@ -216,8 +216,8 @@ public partial class Main : MonoBehaviour
 			}
 			if (GUILayout.Button("?", this.buttonstyle, new GUILayoutOption[]
 			{
-				GUILayout.Height(num),
-				GUILayout.Width(width2)
+				GUILayout.Height(rowh),
+				GUILayout.Width(helpwidth)
 			}))
 			{
 				this.setmsg(24, "Sell your soldiers if you are in need of gold. 2 gold/soldier", 0, -1, 0);
@@ -237,13 +237,13 @@ public partial class Main : MonoBehaviour
 		{
 			// The loop stops at the first free land (occupID 0), or at the last land. With occupID
 			// [5, 0, 7] it leaves landsel at 1.
-			int num = 0;
+			int land = 0;
 			do
 			{
-				this.landsel = num;
-				num++;
+				this.landsel = land;
+				land++;
 			}
-			while (num < WorldMap.nolands && WorldMap.occupID[this.landsel] != 0);
+			while (land < WorldMap.nolands && WorldMap.occupID[this.landsel] != 0);
 			// All lands are taken, so a random one is used instead.
 			if (WorldMap.occupID[this.landsel] != 0)
 			{
@@ -281,8 +281,8 @@ public partial class Main : MonoBehaviour
 	private void showchoosemapsize()
 	{
 		GUI.DrawTexture(this.ScreenRect, this.menubackground, ScaleMode.StretchToFill);
-		GUI.Label(new Rect((float)(Screen.width / 4), (float)(2 * Screen.height / 8), (float)(Screen.width / 2), (float)(Screen.height / 8)), "Select map size", this.txtstle2);
-		if (GUI.Button(new Rect((float)(Screen.width / 4), (float)(3 * Screen.height / 8), (float)(Screen.width / 2), (float)(Screen.height / 8)), "S", this.menubuttonstyle))
+		GUI.Label(new Rect(Screen.width / 4, 2 * Screen.height / 8, Screen.width / 2, Screen.height / 8), "Select map size", this.txtstle2);
+		if (GUI.Button(new Rect(Screen.width / 4, 3 * Screen.height / 8, Screen.width / 2, Screen.height / 8), "S", this.menubuttonstyle))
 		{
 			this.landsel = -1;
 			Main.buttonpushed = true;
@@ -293,7 +293,7 @@ public partial class Main : MonoBehaviour
 			Main.bosiz = 12;
 			this.createroomonserver();
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), (float)(4 * Screen.height / 8), (float)(Screen.width / 2), (float)(Screen.height / 8)), "M", this.menubuttonstyle))
+		if (GUI.Button(new Rect(Screen.width / 4, 4 * Screen.height / 8, Screen.width / 2, Screen.height / 8), "M", this.menubuttonstyle))
 		{
 			this.landsel = -1;
 			Main.buttonpushed = true;
@@ -303,7 +303,7 @@ public partial class Main : MonoBehaviour
 			Main.bosiz = 16;
 			this.createroomonserver();
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), (float)(5 * Screen.height / 8), (float)(Screen.width / 2), (float)(Screen.height / 8)), "L", this.menubuttonstyle))
+		if (GUI.Button(new Rect(Screen.width / 4, 5 * Screen.height / 8, Screen.width / 2, Screen.height / 8), "L", this.menubuttonstyle))
 		{
 			this.landsel = -1;
 			Main.buttonpushed = true;
@@ -313,7 +313,7 @@ public partial class Main : MonoBehaviour
 			Main.bosiz = 20;
 			this.createroomonserver();
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), (float)(6 * Screen.height / 8), (float)(Screen.width / 2), (float)(Screen.height / 8)), "XL", this.menubuttonstyle))
+		if (GUI.Button(new Rect(Screen.width / 4, 6 * Screen.height / 8, Screen.width / 2, Screen.height / 8), "XL", this.menubuttonstyle))
 		{
 			this.landsel = -1;
 			Main.buttonpushed = true;
@@ -324,7 +324,7 @@ public partial class Main : MonoBehaviour
 			this.createroomonserver();
 		}
 		// The XXL size (board 28) is offered only in offline mode.
-		if (PhotonNetwork.offlineMode && GUI.Button(new Rect((float)(Screen.width / 4), (float)(7 * Screen.height / 8), (float)(Screen.width / 2), (float)(Screen.height / 8)), "XXL", this.menubuttonstyle))
+		if (PhotonNetwork.offlineMode && GUI.Button(new Rect(Screen.width / 4, 7 * Screen.height / 8, Screen.width / 2, Screen.height / 8), "XXL", this.menubuttonstyle))
 		{
 			this.landsel = -1;
 			Main.buttonpushed = true;
@@ -343,21 +343,21 @@ public partial class Main : MonoBehaviour
 
 	private string getrank(bool longname = false)
 	{
-		int num = 0;
+		int rank = 0;
 		// The rank is the highest index whose threshold gameswon reaches, and it falls back to 0.
 		// With ascending thresholds, the last match is the highest rank.
 		for (int i = 1; i < this.winsneeded.Length; i++)
 		{
 			if (this.gameswon >= this.winsneeded[i])
 			{
-				num = i;
+				rank = i;
 			}
 		}
 		if (longname)
 		{
-			return this.longrankname[num];
+			return this.longrankname[rank];
 		}
-		return this.rankname[num];
+		return this.rankname[rank];
 	}
 
 	private void setplayername()
@@ -389,7 +389,7 @@ public partial class Main : MonoBehaviour
 	private void showclanscores()
 	{
 		GUI.DrawTexture(this.ScreenRect, this.menubackground, ScaleMode.StretchToFill);
-		int num = (int)this.specialrect.width / 3;
+		int colw = (int)this.specialrect.width / 3;
 		GUILayout.BeginArea(this.specialrect);
 		GUILayout.Label("CLAN LEADERBOARD", this.txtstle2, Array.Empty<GUILayoutOption>());
 		GUILayout.Label("", this.txtstle2, Array.Empty<GUILayoutOption>());
@@ -402,23 +402,22 @@ public partial class Main : MonoBehaviour
 		{
 			// At most 20 rows are drawn. The name column is two thirds of the width and the score
 			// column one third.
-			int num2 = 20;
-			int num3 = 0;
+			int maxrows = 20;
+			int rows = 0;
 			foreach (dreamloLeaderBoard.Score score in this.leaderboard.scoreList)
 			{
-				num3++;
+				rows++;
 				GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
 				GUILayout.Label(score.playerName, this.txtstle, new GUILayoutOption[]
 				{
-					GUILayout.Width((float)(num * 2))
+					GUILayout.Width(colw * 2)
 				});
-				int num4 = score.score;
-				GUILayout.Label(num4.ToString(), this.txtstle, new GUILayoutOption[]
+				GUILayout.Label(score.score.ToString(), this.txtstle, new GUILayoutOption[]
 				{
-					GUILayout.Width((float)num)
+					GUILayout.Width(colw)
 				});
 				GUILayout.EndHorizontal();
-				if (num3 >= num2)
+				if (rows >= maxrows)
 				{
 					break;
 				}
@@ -438,13 +437,13 @@ public partial class Main : MonoBehaviour
 		{
 			// The screen is read as a 16 by 16 grid. Column is x * 16 / width, so a click at x =
 			// 850 on a 1600-wide screen gives column 8.
-			int num = (int)(Input.mousePosition.x * 16f / (float)Screen.width);
+			int col = (int)(Input.mousePosition.x * 16f / Screen.width);
 			// Mouse y counts up from the bottom, so the row counted from the top is flipped to 15
 			// - row, which makes row 0 the bottom of the grid.
-			int num2 = 15 - (int)(((float)Screen.height - Input.mousePosition.y) * 16f / (float)Screen.height);
+			int row = 15 - (int)((Screen.height - Input.mousePosition.y) * 16f / Screen.height);
 			// The colour id packs column and row as column * 16 + row, so column 8, row 2 gives
 			// 130, and the id always fits in a byte.
-			this.curcolid = (byte)(num * 16 + num2);
+			this.curcolid = (byte)(col * 16 + row);
 			Main.menumode = 19;
 		}
 		GUI.DrawTexture(this.ScreenRect, this.colorpicker, ScaleMode.StretchToFill);
@@ -454,14 +453,14 @@ public partial class Main : MonoBehaviour
 	{
 		Texture2D texture2D = new Texture2D(10, 10, TextureFormat.RGB24, false);
 		texture2D.filterMode = FilterMode.Point;
-		for (int i = 0; i < 10; i++)
+		for (int x = 0; x < 10; x++)
 		{
-			for (int j = 0; j < 10; j++)
+			for (int y = 0; y < 10; y++)
 			{
 				// cols is laid out column-major as x * 10 + y with y counted from the top. The
-				// texture origin is bottom-left, hence 9 - j. A colour id is unpacked back into a
+				// texture origin is bottom-left, hence 9 - y. A colour id is unpacked back into a
 				// picker texel as (id / 16, id % 16).
-				texture2D.SetPixel(i, 9 - j, this.colorpicker.GetPixel((int)(cols[i * 10 + j] / 16), (int)(cols[i * 10 + j] % 16)));
+				texture2D.SetPixel(x, 9 - y, this.colorpicker.GetPixel(cols[x * 10 + y] / 16, cols[x * 10 + y] % 16));
 			}
 		}
 		texture2D.Apply();
@@ -474,19 +473,19 @@ public partial class Main : MonoBehaviour
 		{
 			// Converts the pointer into a 0..9 cell inside the drawing rect. GUI y runs downward,
 			// so mouse y is flipped with Screen.height before taking the offset.
-			int num = (int)((Input.mousePosition.x - this.PlayButtonRect.x) * 10f / this.PlayButtonRect.width);
-			int num2 = (int)(((float)Screen.height - Input.mousePosition.y - this.PlayButtonRect.y) * 10f / this.PlayButtonRect.height);
+			int x = (int)((Input.mousePosition.x - this.PlayButtonRect.x) * 10f / this.PlayButtonRect.width);
+			int y = (int)((Screen.height - Input.mousePosition.y - this.PlayButtonRect.y) * 10f / this.PlayButtonRect.height);
 			// Painting is skipped while the pointer stays in the same cell, so holding the button
 			// does not re-apply the texture every frame.
-			if (num >= 0 && num <= 9 && num2 >= 0 && num2 <= 9 && (num != this.xold || num2 != this.yold))
+			if (x >= 0 && x <= 9 && y >= 0 && y <= 9 && (x != this.xold || y != this.yold))
 			{
 				// tempcolid keeps the ids in the same x * 10 + y order that generateclansign
 				// reads, so a sign rebuilt from the ids matches the drawn one.
-				this.tempcolid[num * 10 + num2] = this.curcolid;
-				this.newclansign.SetPixel(num, 9 - num2, this.colorpicker.GetPixel((int)(this.curcolid / 16), (int)(this.curcolid % 16)));
+				this.tempcolid[x * 10 + y] = this.curcolid;
+				this.newclansign.SetPixel(x, 9 - y, this.colorpicker.GetPixel(this.curcolid / 16, this.curcolid % 16));
 				this.newclansign.Apply();
-				this.xold = num;
-				this.yold = num2;
+				this.xold = x;
+				this.yold = y;
 			}
 		}
 		if (Input.GetMouseButtonUp(0))
@@ -539,16 +538,7 @@ public partial class Main : MonoBehaviour
 		else
 		{
 			GUI.DrawTexture(this.PlayButtonRect, Main.myclansign, ScaleMode.StretchToFill);
-			GUI.Label(this.InstrRect, string.Concat(new object[]
-			{
-				"Clanname: ",
-				Main.myclanname,
-				"\nClan victories: ",
-				Main.myclanwins,
-				"\nClanID: ",
-				Main.myclanid,
-				"\n\n"
-			}), this.txtstle);
+			GUI.Label(this.InstrRect, "Clanname: " + Main.myclanname + "\nClan victories: " + Main.myclanwins + "\nClanID: " + Main.myclanid + "\n\n", this.txtstle);
 		}
 		if (GUI.Button(this.zoomoutrect, "new\nclan", this.buttonstyle))
 		{
@@ -654,10 +644,10 @@ public partial class Main : MonoBehaviour
 	private void showchooseworld()
 	{
 		GUI.DrawTexture(this.ScreenRect, this.menubackground, ScaleMode.StretchToFill);
-		float num = (float)(Screen.width / 4);
-		float num2 = (float)(Screen.height / 8);
-		GUI.Label(new Rect(num, num2 * 0f, (float)(Screen.width / 2), (float)(Screen.height / 8)), "Choose world\n(will reset your current game)", this.txtstle2);
-		if (GUI.Button(new Rect((float)(Screen.width / 4), (float)Screen.height * 0.12f, (float)(Screen.width / 2), (float)Screen.height * 0.12f), WorldMap.olworldnames[1] + "\n24 variable maps", this.cwstyle[1]))
+		float x = Screen.width / 4;
+		float rowh = Screen.height / 8;
+		GUI.Label(new Rect(x, rowh * 0f, Screen.width / 2, Screen.height / 8), "Choose world\n(will reset your current game)", this.txtstle2);
+		if (GUI.Button(new Rect(Screen.width / 4, Screen.height * 0.12f, Screen.width / 2, Screen.height * 0.12f), WorldMap.olworldnames[1] + "\n24 variable maps", this.cwstyle[1]))
 		{
 			// The first world skips endchooseworld and needs no purchase check.
 			WorldMap.curolworld = 1;
@@ -665,23 +655,23 @@ public partial class Main : MonoBehaviour
 			Main.menumode = 0;
 			Main.umode = 0;
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), 2f * (float)Screen.height * 0.12f, (float)(Screen.width / 2), (float)Screen.height * 0.12f), WorldMap.olworldnames[2] + "\n24 small maps", this.cwstyle[2]))
+		if (GUI.Button(new Rect(Screen.width / 4, 2f * Screen.height * 0.12f, Screen.width / 2, Screen.height * 0.12f), WorldMap.olworldnames[2] + "\n24 small maps", this.cwstyle[2]))
 		{
 			this.endchooseworld(2);
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), 3f * (float)Screen.height * 0.12f, (float)(Screen.width / 2), (float)Screen.height * 0.12f), WorldMap.olworldnames[3] + "\n24 medium maps", this.cwstyle[3]))
+		if (GUI.Button(new Rect(Screen.width / 4, 3f * Screen.height * 0.12f, Screen.width / 2, Screen.height * 0.12f), WorldMap.olworldnames[3] + "\n24 medium maps", this.cwstyle[3]))
 		{
 			this.endchooseworld(3);
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), 4f * (float)Screen.height * 0.12f, (float)(Screen.width / 2), (float)Screen.height * 0.12f), WorldMap.olworldnames[4] + "\n24 large maps", this.cwstyle[4]))
+		if (GUI.Button(new Rect(Screen.width / 4, 4f * Screen.height * 0.12f, Screen.width / 2, Screen.height * 0.12f), WorldMap.olworldnames[4] + "\n24 large maps", this.cwstyle[4]))
 		{
 			this.endchooseworld(4);
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), 5f * (float)Screen.height * 0.12f, (float)(Screen.width / 2), (float)Screen.height * 0.12f), WorldMap.olworldnames[5] + "\n24 giant maps", this.cwstyle[5]))
+		if (GUI.Button(new Rect(Screen.width / 4, 5f * Screen.height * 0.12f, Screen.width / 2, Screen.height * 0.12f), WorldMap.olworldnames[5] + "\n24 giant maps", this.cwstyle[5]))
 		{
 			this.endchooseworld(5);
 		}
-		if (GUI.Button(new Rect((float)(Screen.width / 4), 6f * (float)Screen.height * 0.12f, (float)(Screen.width / 2), (float)Screen.height * 0.12f), WorldMap.olworldnames[6] + "\n24 ultra giant maps", this.cwstyle[6]))
+		if (GUI.Button(new Rect(Screen.width / 4, 6f * Screen.height * 0.12f, Screen.width / 2, Screen.height * 0.12f), WorldMap.olworldnames[6] + "\n24 ultra giant maps", this.cwstyle[6]))
 		{
 			this.endchooseworld(6);
 		}
