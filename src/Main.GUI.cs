@@ -535,7 +535,7 @@ public partial class Main : MonoBehaviour
                             numrect6.y = Screen.height - wts.y - numrect6.height*4;
                             // For building 6 the noord array holds a name index, not an order
                             // count, which is why the order suffix below excludes b == 6.
-                            GUI.Label(numrect6,Names.names[(int)gnoord(x,y)],namestyle);
+                            GUI.Label(numrect6,Names.names[gnoord(x,y)],namestyle);
                             if (!gfow(x,y))
                             {
                               numrect2.x = wts.x + numrect2.width / 2;

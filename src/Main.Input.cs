@@ -501,21 +501,21 @@ public partial class Main : MonoBehaviour
 	{
 		// The arithmetic is all integer and truncates. For example, bosiz 40 on a 1920x1080 screen
 		// gives 21*1080/1920 = 11.
-		float newzoom = (int)((1 + bosiz / 2) * Screen.height / Screen.width);
+		float newzoom = (1 + bosiz / 2) * Screen.height / Screen.width;
 		camscript.movetonewpos(new Vector3(bosiz / 2, bosiz / 2, -10), newzoom);
 		Camera.main.cullingMask = 255;
 		selx = -1; zoomedin = false;
 	}
 	private void zoomoutchat()
 	{
-		float newzoom = (int)((1 + bosiz / 2) * Screen.height / Screen.width);
+		float newzoom = (1 + bosiz / 2) * Screen.height / Screen.width;
 		camscript.movetonewpos(new Vector3(bosiz / 2, 0, -10), newzoom);
 		Camera.main.cullingMask = 255;
 		selx = -1; zoomedin = false;
 	}
 	private void instantzoomout()
 	{
-		float newzoom = (int)((1 + bosiz / 2) * Screen.height / Screen.width);
+		float newzoom = (1 + bosiz / 2) * Screen.height / Screen.width;
 		Camera.main.orthographicSize = newzoom;
 		Camera.main.transform.position = new Vector3(bosiz / 2, bosiz / 2, -10);
 		Camera.main.cullingMask = 255;

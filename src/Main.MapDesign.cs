@@ -299,7 +299,7 @@ public partial class Main : MonoBehaviour {
        {namelist=new List<string>();   nlpos=new List<Vector3>();
         for (int x=0;x<bosiz;x++)
          {for (int y=0;y<bosiz;y++)
-              {if ((gbuild(x,y)==6)&(gid(x,y)>=player0))  {namelist.Add(Names.names[(int)gnoord(x,y)]); nlpos.Add(new Vector3(x,y,0));}
+              {if ((gbuild(x,y)==6)&(gid(x,y)>=player0))  {namelist.Add(Names.names[gnoord(x,y)]); nlpos.Add(new Vector3(x,y,0));}
               }
          }  
        }

@@ -16,11 +16,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 16; py++) {
                 for (int px = 0; px < 5; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 16 + px),
-                        (int)(y * 16 + py),
+                        x * 16 + px,
+                        y * 16 + py,
                         (TexMain.GetPixel(
-                            (int)(x * 16 + px),
-                            (int)(y * 16 + py)) / Mask.Mfow[which, px * 16 + py])
+                            x * 16 + px,
+                            y * 16 + py) / Mask.Mfow[which, px * 16 + py])
                     );
                 }
             }
@@ -31,11 +31,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 16; py++) {
                 for (int px = 0; px < 5; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 16 + py),
-                        (int)(y * 16 + px),
+                        x * 16 + py,
+                        y * 16 + px,
                         (TexMain.GetPixel(
-                            (int)(x * 16 + py),
-                            (int)(y * 16 + px)) / Mask.Mfow[which, px * 16 + py])
+                            x * 16 + py,
+                            y * 16 + px) / Mask.Mfow[which, px * 16 + py])
                     );
                 }
             } 
@@ -46,11 +46,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 16; py++) {
                 for (int px = 0; px < 5; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 16 + px + 11),
-                        (int)(y * 16 + py),
+                        x * 16 + px + 11,
+                        y * 16 + py,
                         (TexMain.GetPixel(
-                            (int)(x * 16 + px + 11),
-                            (int)(y * 16 + py)) / Mask.Mfow[which, (4 - px) * 16 + py])
+                            x * 16 + px + 11,
+                            y * 16 + py) / Mask.Mfow[which, (4 - px) * 16 + py])
                     );
                 }
             } 
@@ -62,11 +62,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 16; py++) {
                 for (int px = 0; px < 5; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 16 + py),
-                        (int)(y * 16 + px + 11),
+                        x * 16 + py,
+                        y * 16 + px + 11,
                         (TexMain.GetPixel(
-                            (int)(x * 16 + py),
-                            (int)(y * 16 + px + 11)) / Mask.Mfow[which, (4 - px) * 16 + py])
+                            x * 16 + py,
+                            y * 16 + px + 11) / Mask.Mfow[which, (4 - px) * 16 + py])
                     );
                 }  
             }    
@@ -82,11 +82,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 8; py++) {
                 for (int px = 0; px < 3; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 8 + px),
-                        (int)(y * 8 + py), 
+                        x * 8 + px,
+                        y * 8 + py, 
                         (TexMain.GetPixel(
-                            (int)(x * 8 + px),
-                            (int)(y * 8 + py)) / Mask.Mfow8[which, px * 8 + py])
+                            x * 8 + px,
+                            y * 8 + py) / Mask.Mfow8[which, px * 8 + py])
                     );
                 }
             } 
@@ -96,11 +96,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 8; py++) {
                 for (int px = 0; px < 3; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 8 + py),
-                        (int)(y * 8 + px), 
+                        x * 8 + py,
+                        y * 8 + px, 
                         (TexMain.GetPixel(
-                            (int)(x * 8 + py),
-                            (int)(y * 8 + px)) / Mask.Mfow8[which, px * 8 + py])
+                            x * 8 + py,
+                            y * 8 + px) / Mask.Mfow8[which, px * 8 + py])
                     );
                 }
             }  
@@ -110,11 +110,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 8; py++) {
                 for (int px = 0; px < 3; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 8 + px + 5), 
-                        (int)(y * 8 + py), 
+                        x * 8 + px + 5, 
+                        y * 8 + py, 
                         (TexMain.GetPixel(
-                            (int)(x * 8 + px + 5), 
-                            (int)(y * 8 + py)) / Mask.Mfow8[which, (2 - px) * 8 + py])
+                            x * 8 + px + 5, 
+                            y * 8 + py) / Mask.Mfow8[which, (2 - px) * 8 + py])
                     );
                 }
             }
@@ -124,11 +124,11 @@ public partial class Main : MonoBehaviour
             for (int py = 0; py < 8; py++) {
                 for (int px = 0; px < 3; px++) {
                     TexMain.SetPixel(
-                        (int)(x * 8 + py),
-                        (int)(y * 8 + px + 5),
+                        x * 8 + py,
+                        y * 8 + px + 5,
                         (TexMain.GetPixel(
-                            (int)(x * 8 + py),
-                            (int)(y * 8 + px + 5)) / Mask.Mfow8[which, (2 - px) * 8 + py])
+                            x * 8 + py,
+                            y * 8 + px + 5) / Mask.Mfow8[which, (2 - px) * 8 + py])
                     );
                 }  
             }    
@@ -147,8 +147,8 @@ public partial class Main : MonoBehaviour
             
             Color[] colors = sprite.texture.GetPixels();
             TexMain.SetPixels(
-                (int)(x * 8),
-                (int)(y * 8),
+                x * 8,
+                y * 8,
                 8, 
                 8,
                 colors
@@ -983,7 +983,7 @@ public partial class Main : MonoBehaviour
                 pdef(x, y, (byte)(gdef(x, y) / 2));
             }
 
-            pnosols(x, y, (int)(gnosols(x, y) * effectiveness / 100));
+            pnosols(x, y, gnosols(x, y) * effectiveness / 100);
 
             // moving groups on the bombed square are hit as well
             for (int i = 0; i < msols.Count; i++) {
