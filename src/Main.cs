@@ -1069,8 +1069,7 @@ public partial class Main : MonoBehaviour {
 			if (PhotonNetwork.isMasterClient) {
 				int rnds = 0;
 					if (WorldMap.metanr != -1 && landsel != -1) {
-						int ml = WorldMap.landmetanr[landsel];
-						rnds = ml;
+						rnds = WorldMap.landmetanr[landsel];
 					}
 					designmap (rnds);
 				gamestep = 36 * stepsperhour;
