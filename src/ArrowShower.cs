@@ -45,13 +45,13 @@ public class ArrowShower : MonoBehaviour
 		rxorig = R.x;
 		ryorig = R.y + R.height;
 		int fontsiz = 0;
-		GUIContent guicontent = new GUIContent("YOUR GOAL IS TO CONQUER THE MAP!");
+		GUIContent goal = new GUIContent("YOUR GOAL IS TO CONQUER THE MAP!");
 		// Grow the font in steps of 2 until the goal line reaches two thirds of the screen width;
 		// fontsiz keeps the last size that still fit, or 0 if even size 4 is too wide.
 		for (int i = 4; i < 50; i += 2)
 		{
 			S2.fontSize = i;
-			if (S2.CalcSize(guicontent).x >= 2 * Screen.width / 3)
+			if (S2.CalcSize(goal).x >= 2 * Screen.width / 3)
 			{
 				break;
 			}

@@ -451,8 +451,8 @@ public partial class Main : MonoBehaviour
 
 	private Texture2D generateclansign(byte[] cols)
 	{
-		Texture2D texture2D = new Texture2D(10, 10, TextureFormat.RGB24, false);
-		texture2D.filterMode = FilterMode.Point;
+		Texture2D sign = new Texture2D(10, 10, TextureFormat.RGB24, false);
+		sign.filterMode = FilterMode.Point;
 		for (int x = 0; x < 10; x++)
 		{
 			for (int y = 0; y < 10; y++)
@@ -460,11 +460,11 @@ public partial class Main : MonoBehaviour
 				// cols is laid out column-major as x * 10 + y with y counted from the top. The
 				// texture origin is bottom-left, hence 9 - y. A colour id is unpacked back into a
 				// picker texel as (id / 16, id % 16).
-				texture2D.SetPixel(x, 9 - y, this.colorpicker.GetPixel(cols[x * 10 + y] / 16, cols[x * 10 + y] % 16));
+				sign.SetPixel(x, 9 - y, this.colorpicker.GetPixel(cols[x * 10 + y] / 16, cols[x * 10 + y] % 16));
 			}
 		}
-		texture2D.Apply();
-		return texture2D;
+		sign.Apply();
+		return sign;
 	}
 
 	private void showNEWclanscreen()

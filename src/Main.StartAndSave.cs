@@ -66,15 +66,15 @@ public partial class Main : MonoBehaviour
 		this.ingamerect2 = new Rect(0f, Screen.height * 0.3f, Screen.width, Screen.height * 0.7f - Screen.width);
 		this.cam2rect = new Rect(Screen.width / 2, 0f, Screen.width / 2, Screen.height * 0.3f);
 		this.buth = Screen.height / 14;
-		GameObject gameObject = GameObject.Find("Cam2");
-		Rect rect = gameObject.GetComponent<Camera>().rect;
+		GameObject cam2 = GameObject.Find("Cam2");
+		Rect rect = cam2.GetComponent<Camera>().rect;
 		// The minimap camera's height is set from its width times the screen aspect, so the view
 		// comes out square in pixels. It is then pinned to the top edge of the screen.
 		rect.height = rect.width * Screen.width / Screen.height;
 		this.minimapsizy = rect.height;
 		this.minimapsizx = rect.width;
 		rect.y = 1f - rect.height;
-		gameObject.GetComponent<Camera>().rect = rect;
+		cam2.GetComponent<Camera>().rect = rect;
 		this.menubuttonstyle = new GUIStyle(this.buttonstyle);
 		this.menubuttonstyle.font = this.largefont;
 		this.namestylezo = new GUIStyle(this.namestyle);
