@@ -23,17 +23,17 @@ public class Diamondshower : MonoBehaviour
         GUIContent content = new GUIContent("+10");
         // Keeps the largest of 5, 10, ..., 45 at which "+10" fits the label width, or 1 if none
         // does.
-        int ll = 1;
+        int fontsiz = 1;
         for (int i = 5; i < 50; i += 5)
         {
             diamondstyle.fontSize = i;
 
-            if (diamondstyle.CalcSize(content).x < r2.width) { ll = i; continue; }
+            if (diamondstyle.CalcSize(content).x < r2.width) { fontsiz = i; continue; }
 
             else { break; }
 
         }
-        diamondstyle.fontSize = ll;
+        diamondstyle.fontSize = fontsiz;
 
     }
 
@@ -44,9 +44,9 @@ public class Diamondshower : MonoBehaviour
     {
         // Rises 0.3 world units per second; GUI y runs down from the top, hence the flip.
         y += Time.deltaTime * .3f;
-        var ii = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-        r.x = ii.x;
-        r.y = Screen.height - ii.y;
+        var pos = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+        r.x = pos.x;
+        r.y = Screen.height - pos.y;
         r2.x = r.x;
         r2.y = r.y + r.width;
     }

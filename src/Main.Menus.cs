@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public partial class Main : MonoBehaviour
@@ -12,8 +11,8 @@ public partial class Main : MonoBehaviour
 		float width = 3f * this.buildmenrect.width / 4f;
 		float helpwidth = this.buildmenrect.width / 4f;
 		GUILayout.BeginArea(this.buildmenrect);
-		GUILayout.Label("Build what?\nGold: " + Main.cred, this.txtstle, Array.Empty<GUILayoutOption>());
-		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
+		GUILayout.Label("Build what?\nGold: " + Main.cred, this.txtstle);
+		GUILayout.BeginHorizontal();
 		if (GUILayout.Button(this.buildcontent[1], this.buttonstyle, new GUILayoutOption[]
 		{
 			GUILayout.Height(rowh),
@@ -31,7 +30,7 @@ public partial class Main : MonoBehaviour
 			this.setmsg(24, this.buildcontent[1].tooltip, 0, -1, 0);
 		}
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
+		GUILayout.BeginHorizontal();
 		if (GUILayout.Button(this.buildcontent[3], this.buttonstyle, new GUILayoutOption[]
 		{
 			GUILayout.Height(rowh),
@@ -82,7 +81,7 @@ public partial class Main : MonoBehaviour
 			this.setmsg(24, this.buildcontent[3].tooltip, 0, -1, 0);
 		}
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
+		GUILayout.BeginHorizontal();
 		if (GUILayout.Button(this.buildcontent[5], this.buttonstyle, new GUILayoutOption[]
 		{
 			GUILayout.Height(rowh),
@@ -139,7 +138,7 @@ public partial class Main : MonoBehaviour
 			this.setmsg(24, this.buildcontent[5].tooltip, 0, -1, 0);
 		}
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
+		GUILayout.BeginHorizontal();
 		if (GUILayout.Button(this.buildcontent[9], this.buttonstyle, new GUILayoutOption[]
 		{
 			GUILayout.Height(rowh),
@@ -190,7 +189,7 @@ public partial class Main : MonoBehaviour
 		GUILayout.EndHorizontal();
 		if (Main.selx != -1 && this.gnosols(Main.selx, Main.sely) > 0)
 		{
-			GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
+			GUILayout.BeginHorizontal();
 			// Soldiers sell for 2 gold each, so 7 soldiers give +14.
 			if (GUILayout.Button("Sell soldiers +$" + this.gnosols(Main.selx, Main.sely) * 2, this.buttonstyle, new GUILayoutOption[]
 			{
@@ -391,12 +390,12 @@ public partial class Main : MonoBehaviour
 		GUI.DrawTexture(this.ScreenRect, this.menubackground, ScaleMode.StretchToFill);
 		int colw = (int)this.specialrect.width / 3;
 		GUILayout.BeginArea(this.specialrect);
-		GUILayout.Label("CLAN LEADERBOARD", this.txtstle2, Array.Empty<GUILayoutOption>());
-		GUILayout.Label("", this.txtstle2, Array.Empty<GUILayoutOption>());
+		GUILayout.Label("CLAN LEADERBOARD", this.txtstle2);
+		GUILayout.Label("", this.txtstle2);
 		// A null list means the scores have not arrived yet.
 		if (this.leaderboard.scoreList == null)
 		{
-			GUILayout.Label("(loading...)", this.txtstle, Array.Empty<GUILayoutOption>());
+			GUILayout.Label("(loading...)", this.txtstle);
 		}
 		else
 		{
@@ -407,7 +406,7 @@ public partial class Main : MonoBehaviour
 			foreach (dreamloLeaderBoard.Score score in this.leaderboard.scoreList)
 			{
 				rows++;
-				GUILayout.BeginHorizontal(Array.Empty<GUILayoutOption>());
+				GUILayout.BeginHorizontal();
 				GUILayout.Label(score.playerName, this.txtstle, new GUILayoutOption[]
 				{
 					GUILayout.Width(colw * 2)
